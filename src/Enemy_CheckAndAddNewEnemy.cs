@@ -1,0 +1,32 @@
+using UnityEngine;
+
+namespace IL
+{
+	public class Enemy_CheckAndAddNewEnemy : Enemy
+	{
+		public Enemy_CheckAndAddNewEnemy(Battle battle, EnemyDef enemyDef) : base(battle, enemyDef)
+		{
+		}
+
+		/// <summary>
+		/// Skips any "learn new topic" action whose named topic is already in the challenge. If
+		/// every action is such one, the loop never ends.
+		/// </summary>
+		protected override EnemyAction SwitchToNextAction()
+		{
+			int num = turn % EnemyActions.Count;
+			while (true)
+			{
+				if (EnemyActions[num] is not EnemyAction_学习新知识点 enemyAction || Battle.CurChallenge.GetEnemyByName(enemyAction.enemy) == null)
+				{
+					break;
+				}
+
+				turn++;
+				num = turn % EnemyActions.Count;
+			}
+
+			return EnemyActions[num];
+		}
+	}
+}

@@ -1,0 +1,11 @@
+namespace IL
+{
+    /// <summary>
+    /// Background music tracks.
+    /// </summary>
+    public enum MusicType
+    {
+        Start,
+        Main
+    }
+}

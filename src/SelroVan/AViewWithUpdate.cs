@@ -1,0 +1,23 @@
+namespace SelroVan
+{
+    public abstract class AViewWithUpdate : AView
+    {
+        /// <summary>
+        /// Subscribed while enabled; OnDisable removes it, so disabled views get no per-frame
+        /// calls.
+        /// </summary>
+        protected override void OnEnable()
+        {
+            Zero.ASingletonMonoBehaviour<Zero.ILBridge>.Ins.onUpdate += OnUpdate;
+        }
+
+        protected override void OnDisable()
+        {
+            Zero.ASingletonMonoBehaviour<Zero.ILBridge>.Ins.onUpdate -= OnUpdate;
+        }
+
+        protected virtual void OnUpdate()
+        {
+        }
+    }
+}

@@ -1,0 +1,44 @@
+namespace IL
+{
+    using System;
+    using System.Runtime.CompilerServices;
+    using DG.Tweening;
+    using SelroVan;
+    using UnityEngine;
+    using UnityEngine.UI;
+    using Zero;
+
+    public class Tip_AddProgress : AView
+    {
+        private bool Positive;
+
+        public static void Create(Vector2 position, int num)
+        {
+            ASingleton<UIManager>.Ins.Open<Tip_AddProgress>(num).DoAnimation(position);
+        }
+
+        protected override void OnData(object data)
+        {
+            // data must be a boxed int; any other type makes this cast throw.
+            int signed = (int)data;
+            Text component = GetComponent<Text>();
+            component.text = Utils.Signed(signed);
+            ColorBindingData componentInChildren = GetComponent<ColorBindingData>();
+            Positive = signed >= 0;
+            // Zero counts as a gain and takes the "positive" colour, since the test is >= 0.
+            component.color = signed >= 0 ? componentInChildren.Find("positive")[0] : componentInChildren.Find("negative")[0];
+        }
+
+        public async void DoAnimation(Vector2 position)
+        {
+            rectTransform.anchoredPosition = position;
+            // Shorter than the other tips at 0.7 s, so this label rises and fades faster.
+            float duration = 0.7f;
+            rectTransform.DOAnchorPos(new Vector2(0, 100), duration).SetEase(Ease.OutCubic).SetRelative();
+            // Removal waits only on the fade, which shares the rise's duration, so both end
+            // together.
+            await rectTransform.GetComponent<Text>().DOFade(0, duration).SetEase(Ease.InCubic).WaitForCompletion(true);
+            Destroy();
+        }
+    }
+}

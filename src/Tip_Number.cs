@@ -1,0 +1,38 @@
+namespace IL
+{
+    using System;
+    using System.Runtime.CompilerServices;
+    using DG.Tweening;
+    using SelroVan;
+    using UnityEngine;
+    using UnityEngine.UI;
+    using Zero;
+
+    public class Tip_Number : AView
+    {
+        public static void Create(Vector2 position, string num)
+        {
+            ASingleton<UIManager>.Ins.Open<Tip_Number>(num).DoAnimation(position);
+        }
+
+        protected override void OnData(object data)
+        {
+            // data must be a string; any other type makes this cast throw.
+            string iD = (string)data;
+            Text component = GetComponent<Text>();
+            component.text = iD;
+        }
+
+        public async void DoAnimation(Vector2 position)
+        {
+            rectTransform.anchoredPosition = position;
+            float duration = 1;
+            // Relative move: the label rises 100 units above where it was placed.
+            rectTransform.DOAnchorPos(new Vector2(0, 100), duration).SetEase(Ease.OutCubic).SetRelative();
+            // The fade and the rise share one duration, so removal after the fade also ends the
+            // rise.
+            await rectTransform.GetComponent<Text>().DOFade(0, duration).SetEase(Ease.InCubic).WaitForCompletion(true);
+            Destroy();
+        }
+    }
+}
