@@ -7,26 +7,6 @@ using UnityEngine;
 
 namespace IL
 {
-    /// <summary>
-    /// Phases run in this order each round: PlayerPreStart through EnemyEnd, then back to
-    /// PlayerPreStart until a win or loss.
-    /// </summary>
-    public enum BattleStatus
-    {
-        BattleStart,
-        PlayerPreStart,
-        PlayerStart,
-        PlayerPostStart,
-        PlayerPlay,
-        PlayerEnd,
-        PlayerPostEnd,
-        EnemyStart,
-        EnemyPlay,
-        EnemyEnd,
-        BattleWin,
-        BattleLose,
-        BattleEnd,
-    }
     public class Battle
     {
         public BattleCardManager CardManager;

@@ -1,3 +1,5 @@
+using SelroVan;
+
 namespace IL
 {
 	/// <summary>

@@ -23,7 +23,7 @@ namespace IL
             {
                 rewardDesc = "什么也没有";
             }
-            else if(card.Category == CardCategory.攻击 || card.Category == CardCategory.技能)
+            else if(card.Category == CardCategory.学习 || card.Category == CardCategory.技能)
             {
                 // A card with frequency 0 counts as 5. E.g. frequency 3 at difficulty 4 gives 3 ×
                 // max(1, 5 − 2) = 9 before the modifier.

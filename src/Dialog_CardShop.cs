@@ -121,7 +121,7 @@ namespace IL
             // Detaching before Destroy matters because Destroy is deferred to frame end;
             // childCount would still include the item in UpdateViews.
             CardList[index].tf.SetParent(null);
-            Destroy(CardList[index].tf.gameObject);
+            UnityEngine.Object.Destroy(CardList[index].tf.gameObject);
             CardList.RemoveAt(index);
             UpdateViews();
 

@@ -46,7 +46,7 @@ namespace IL {
         }
 
         // chooseInHorizontalLayout：使用水平滚动布局，否则使用网格布局 
-        public static Dialog_ChooseCard Create(bool chooseInHorizontalLayout) {
+        public static Dialog_ChooseCard Create(bool chooseInHorizontalLayout = false) {
             if (chooseInHorizontalLayout) {
                 return CreateDialog<Dialog_ChooseCard>("ChooseCardInHorizontalLayout");
             }

@@ -1,4 +1,3 @@
-using SelroVan.Common.Extensions.IL;
 using System.Threading.Tasks;
 
 namespace IL

@@ -1,6 +1,4 @@
 using System.Threading.Tasks;
-using SelroVan.Common.SingletonPattern;
-using SelroVan.Player;
 
 namespace IL
 {

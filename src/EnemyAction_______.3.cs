@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using SelroVan.Common.Algorithm;
 
 namespace IL
 {

@@ -1,4 +1,3 @@
-using SelroVan.Common.Extensions.IL;
 using System.Linq;
 using System.Threading.Tasks;
 

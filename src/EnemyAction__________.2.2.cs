@@ -1,8 +1,4 @@
 using System.Threading.Tasks;
-using SelroVan.Common.Algorithm;
-using SelroVan.Common.Extensions;
-using SelroVan.Common.Extensions.IL;
-using SelroVan.Common.SingletonPattern;
 using UnityEngine;
 
 namespace IL

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Threading.Tasks;
-using SelroVan.Common.Extensions.IL;
 using UnityEngine;
 
 namespace IL

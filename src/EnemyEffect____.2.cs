@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using SelroVan.Common.Extensions.IL;
 
 namespace IL
 {

@@ -1,6 +1,4 @@
 using System.Threading.Tasks;
-using SelroVan.Common.Algorithm;
-using SelroVan.Common.Extensions.IL;
 
 namespace IL
 {

@@ -1,4 +1,3 @@
-using SelroVan.Common.Extensions.IL;
 
 namespace IL
 {

@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using SelroVan.Common.Extensions.IL;
 
 namespace IL
 {

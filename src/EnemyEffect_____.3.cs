@@ -1,7 +1,4 @@
-using SelroVan.Common.Extensions.IL;
 using System.Threading.Tasks;
-using SelroVan.Common.SingletonPattern;
-using SelroVan.Player;
 
 namespace IL
 {

@@ -1,9 +1,5 @@
 using System;
-using SelroVan.Common.Extensions.IL;
 using System.Threading.Tasks;
-using SelroVan.Common.SingletonPattern;
-using SelroVan.Common.Math;
-using SelroVan.Player;
 
 
 namespace IL

@@ -1,8 +1,6 @@
 using System;
-using SelroVan.Common.Extensions.IL;
 using System.Threading.Tasks;
 using SelroVan;
-using SelroVan.Player;
 
 namespace IL
 {

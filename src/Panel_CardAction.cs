@@ -52,7 +52,7 @@ namespace IL
         private bool HasPlayedCanUseSound;
         private void OnDrag()
         {
-            if (PanelCard.Card.Category == CardCategory.攻击)
+            if (PanelCard.Card.Category == CardCategory.学习)
             {
                 PanelCard.GlowMode = TryFindTargetEnemy() ? Panel_Card.OuterGlowMode.Big : Panel_Card.OuterGlowMode.Small;
 
@@ -77,7 +77,7 @@ namespace IL
             if (PanelCard.GlowMode == Panel_Card.OuterGlowMode.Big && !HasPlayedCanUseSound)
             {
                 HasPlayedCanUseSound = true;
-                SelroVan.ASingleton<Sound>.Ins.PlaySound(PanelCard.Card.Category == CardCategory.攻击 ? SoundType.AttackCard1 : SoundType.SkillCard1);
+                SelroVan.ASingleton<Sound>.Ins.PlaySound(PanelCard.Card.Category == CardCategory.学习 ? SoundType.FindCardTarget : SoundType.WillUseCard);
             }
             else if (PanelCard.GlowMode != Panel_Card.OuterGlowMode.Big)
             {
@@ -89,7 +89,7 @@ namespace IL
             // Stays false while TryPlayCard is awaited; it is set again only if the card was not
             // played.
             CanPutDown = false;
-            if (PanelCard.Card.Category == CardCategory.攻击)
+            if (PanelCard.Card.Category == CardCategory.学习)
             {
                 PanelBattle.PanelEnemyList.EndFindTargetEnemy();
                 if(PanelCard.Card.TargetEnemy != null)

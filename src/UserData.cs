@@ -220,7 +220,7 @@ namespace IL
         public static string GreenText(string num) => ColorText(num, "green");
 
         //fisher yates shuffle
-        public static void Shuffle<T>(IList<T> ts)
+        public static void Shuffle<T>(this IList<T> ts)
         {
             // Each slot i is swapped with a random slot from i to the end (Range is max-exclusive
             // for ints); the last slot is left where it falls.

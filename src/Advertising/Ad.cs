@@ -2,7 +2,7 @@ using SelroVan;
 using System.Threading.Tasks;
 using UnityEngine;
 
-namespace Advertising
+namespace IL
 {
     public class Ad : ASingleton<Ad>
     {

@@ -6,7 +6,7 @@ using SelroVan;
 using UnityEngine;
 using UnityEngine.UI;
 
-namespace Advertising
+namespace IL
 {
     /// <summary>
     /// Battle screen view. It mirrors game data into the patience, energy and pile widgets every
@@ -36,7 +36,7 @@ namespace Advertising
 
         protected override void OnInit()
         {
-            battle = SelroVan.ASingleton<Advertising.GameManager>.Instance.Battle;
+            battle = SelroVan.ASingleton<GameManager>.Instance.Battle;
             
             ShowingCards = CreateViewChild<PanelBattle_ShowingCards>("ShowingCards", battle);
 
@@ -202,7 +202,7 @@ namespace Advertising
 
         async Task OnBattleEvent(BattleStatus battleStatus)
         {
-            if(battleStatus == BattleStatus.Start)
+            if(battleStatus == BattleStatus.BattleStart)
             {
                 // The start banner already covers the first player turn. This flag makes the next
                 // PlayerStart skip the "your turn" banner once.

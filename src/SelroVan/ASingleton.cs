@@ -19,6 +19,8 @@ namespace SelroVan
             }
         }
 
+        public static T Ins => Instance;
+
         public static void ResetIns()
         {
             _ins = default(T);
