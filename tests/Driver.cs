@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using System.IO;
 using System.Linq;
 using IL;
@@ -103,5 +105,69 @@ namespace Tests
 
         public static string SavedGame => File.ReadAllText(Path.Combine(SaveDir, "gameData.json"));
         public static bool HasSavedGame => File.Exists(Path.Combine(SaveDir, "gameData.json"));
+
+        public static T Field<T>(object target, string name) =>
+            (T)target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(target);
+
+        public static Battle CurBattle => GameManager.Ins.Battle;
+
+        public static void NewGame()
+        {
+            Drag(View<Panel_GameStartMenu>().transform.Find("Options/NewGame").gameObject, new Vector2(0, 300));
+            Until(() => View<Main>() != null && View<Main>().transform.Find("Choices").childCount == 2);
+        }
+
+        /// <summary>
+        /// Clicks a choice node's button on the map (index 0: the left node).
+        /// </summary>
+        public static void ChooseNode(int index, string button = "Button") =>
+            Click(View<Main>().transform.Find("Choices").GetChild(index), button);
+
+        /// <summary>
+        /// Starts a new game and takes its first challenge, then waits for the first player turn.
+        /// </summary>
+        public static void StartBattle()
+        {
+            Start();
+            NewGame();
+            ChooseNode(0);
+            WaitForPlayerTurn();
+        }
+
+        public static void WaitForPlayerTurn() =>
+            Until(() => CurBattle != null && CurBattle.CurStatus == BattleStatus.PlayerPlay && CurBattle.PanelBattle.transform.Find("EndTurn/YourTurn").GetComponent<UnityEngine.UI.Button>().interactable);
+
+        public static Panel_Card HandPanel(Card card) =>
+            Field<List<Panel_Card>>(CurBattle.PanelBattle.ShowingCards, "PanelCards").First(p => p.Card == card);
+
+        public static Panel_Enemy EnemyPanel(Enemy enemy) =>
+            Field<List<Panel_Enemy>>(CurBattle.PanelBattle.PanelEnemyList, "PanelEnemies").First(p => p.CurEnemy == enemy);
+
+        static Vector3 Centre(RectTransform t)
+        {
+            var corners = new Vector3[4];
+            t.GetWorldCorners(corners);
+            return (corners[0] + corners[2]) / 2;
+        }
+
+        /// <summary>
+        /// Drags a hand card onto a topic (a study card) or above the line (any other card), then
+        /// waits until the play has settled.
+        /// </summary>
+        public static void PlayCard(Card card, Enemy target = null)
+        {
+            var panel = HandPanel(card).rectTransform;
+            var offset = target == null ? new Vector3(0, 400) : Centre(EnemyPanel(target).rectTransform) - Centre(panel);
+            Drag(panel.gameObject, offset);
+            WaitForPlayerTurn();
+            Until(() => !CurBattle.CardManager.HandCards.Contains(card) || Field<List<Panel_Card>>(CurBattle.PanelBattle.ShowingCards, "PanelCards").Any(p => p.Card == card));
+        }
+
+        public static void EndTurn()
+        {
+            Click(CurBattle.PanelBattle.transform, "EndTurn/YourTurn");
+            Until(() => CurBattle == null || CurBattle.CurStatus != BattleStatus.PlayerPlay);
+            Until(() => CurBattle == null || CurBattle.CurStatus == BattleStatus.PlayerPlay && CurBattle.PanelBattle.transform.Find("EndTurn/YourTurn").GetComponent<UnityEngine.UI.Button>().interactable);
+        }
     }
 }

@@ -89,7 +89,8 @@ namespace UnityEngine
     // Anchors and pivot are kept as set; anchoredPosition is the local position's x and y.
     public sealed class RectTransform : Transform
     {
-        public Vector2 sizeDelta = new Vector2(100, 100);
+        // Placeholders have no art; 200 x 200 is large enough for the overlap tests of a card on a topic.
+        public Vector2 sizeDelta = new Vector2(200, 200);
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
