@@ -52,12 +52,6 @@ namespace Tests
             Assert.Equal("难度等级:2", Menu.Find("Options/NewGame/GameLevel/Text").GetComponent<Text>().text);
         }
 
-        internal static void NewGame()
-        {
-            DragOption("NewGame");
-            Until(() => View<Main>() != null && View<Main>().transform.Find("Choices").childCount == 2);
-        }
-
         [Fact]
         public void NewGameOpensTheMapAndSavesTheRun()
         {
