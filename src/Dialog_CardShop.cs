@@ -43,7 +43,7 @@ namespace IL
             for (var i = 0; i < target; i++) {
                 var cardName = candidateCards[UnityEngine.Random.Range(0, candidateCards.Count)].Name;
                 cardName = GameUtils.OnObtainCard(cardName);
-                var card = ASingleton<GameManager>.Ins.CardLister.GetCard(cardName);
+                var card = ASingleton<GameManager>.Ins.CardLister.GetCopiedCard(cardName);
                 var item = GameObject.Instantiate(itemTemplate, cardListView);
                 
                 new Panel_Card().SetGameObject(item.Find("Card").gameObject, card);
@@ -103,8 +103,8 @@ namespace IL
 
         private void Buy(Card card)
         {
-            // Looked up by card reference; duplicate draws are separate Card objects only if
-            // GetCard returns a new instance each time.
+            // Looked up by card reference; each item holds its own copy, so duplicate draws are
+            // separate Card objects.
             int index = CardList.FindIndex(i => i.card == card);
             if (gameData.TryCostMoney(CardList[index].cost)) {
                 GetCard(card);
