@@ -236,7 +236,10 @@ namespace IL
             UIManager.Ins.GetView<Panel_Battle>()?.Destroy();
             UIManager.Ins.GetView<Main>()?.Destroy();
             LoadGameData();
-            UIManager.Ins.Open<Main>().UpdateViews();
+            // Main closes itself in OnInit when it resumes a saved battle; only a map still open
+            // draws its nodes.
+            UIManager.Ins.Open<Main>();
+            UIManager.Ins.GetView<Main>()?.UpdateViews();
             if (UIManager.Ins.GetView<TopBar>() == null)
             {
                 UIManager.Ins.Open<TopBar>();
@@ -249,6 +252,7 @@ namespace IL
         public void StartMenu()
         {
             UIManager.Ins.GetView<Panel_Battle>()?.Destroy();
+            Battle = null;
             UIManager.Ins.GetView<Main>()?.Destroy();
             UIManager.Ins.GetView<TopBar>()?.Destroy();
             UIManager.Ins.Open<Panel_GameStartMenu>();

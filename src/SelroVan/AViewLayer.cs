@@ -17,9 +17,8 @@ namespace SelroVan
         public T Show<T>(object data = null) where T : AView
         {
             BeforeShow();
-            var view = ViewFactory.Create<T>(rootGameObject.transform, data);
-            ShowView(view);
-            return view;
+            // Registered before its OnInit runs, so the view can already be found (and closed) from there.
+            return ViewFactory.Create<T>(rootGameObject.transform, data, ShowView);
         }
 
         protected virtual void BeforeShow()

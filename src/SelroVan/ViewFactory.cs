@@ -18,11 +18,12 @@ namespace SelroVan
             registry[typeof(T)] = (folder, prefabName, () => new T());
         }
 
-        public static T Create<T>(Transform parent, object data = null) where T : AView
+        public static T Create<T>(Transform parent, object data = null, Action<AView> beforeInit = null) where T : AView
         {
             var (folder, prefabName, create) = registry[typeof(T)];
             var gameObject = UnityEngine.Object.Instantiate(ResMgr.Ins.Load<GameObject>(folder, prefabName), parent);
             var view = (T)create();
+            beforeInit?.Invoke(view);
             view.SetGameObject(gameObject, data);
             return view;
         }
