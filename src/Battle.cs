@@ -89,6 +89,19 @@ namespace IL
 
         public async Task<bool> TryPlayCard(Card card, bool isHandCard)
         {
+            try
+            {
+                return await PlayCardOrExit(card, isHandCard);
+            }
+            catch (TaskCanceledException)
+            {
+                // A loss during the play unwinds to here, as SwitchStatus does for the turn flow.
+                return true;
+            }
+        }
+
+        async Task<bool> PlayCardOrExit(Card card, bool isHandCard)
+        {
             string tipStr = "";
             bool success = false;
             if (isHandCard)
@@ -102,8 +115,6 @@ namespace IL
 
             if (success)
             {
-                // A TaskCanceledException from a loss leaves through here to the caller; the
-                // battle flow does not catch it on this path.
                 await CheckGameWinOrLose();
                 return true;
             }

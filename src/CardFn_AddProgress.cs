@@ -25,7 +25,7 @@ namespace IL
     public override async Task Apply()
     {
       // The adjusted amount is applied, not the raw add.
-      CurBattle.NumberManager.AddProgress(Card.TargetEnemy, CurBattle.NumberChecker.CheckAddProgress(Card, add));
+      await CurBattle.NumberManager.AddProgress(Card.TargetEnemy, CurBattle.NumberChecker.CheckAddProgress(Card, add));
     }
   }
 }

@@ -23,7 +23,7 @@ namespace IL
     public override async Task Apply()
     {
       // Example: adjusted add 4 with 3 energy gives 12 progress; 0 energy gives 0.
-      CurBattle.NumberManager.AddProgress(Card.TargetEnemy, CurBattle.NumberChecker.CheckAddProgress(Card, add) * CurBattle.CardManager.CurEnergy);
+      await CurBattle.NumberManager.AddProgress(Card.TargetEnemy, CurBattle.NumberChecker.CheckAddProgress(Card, add) * CurBattle.CardManager.CurEnergy);
       // Must stay after the multiply, or the product is always 0.
       CurBattle.CardManager.CurEnergy = 0;
     }

@@ -27,7 +27,7 @@ namespace IL
     
     public override async Task Apply()
     {
-      CurBattle.NumberManager.AddProgress(Card.TargetEnemy, GetNum());
+      await CurBattle.NumberManager.AddProgress(Card.TargetEnemy, GetNum());
     }
 
     private int GetNum()

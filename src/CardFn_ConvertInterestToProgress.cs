@@ -26,7 +26,7 @@ namespace IL
       Effect_兴趣 effect = CurBattle.EffectManager.GetEffect<Effect_兴趣>();
       
       // Progress is added even with no interest, as an adjusted 0.
-      CurBattle.NumberManager.AddProgress(Card.TargetEnemy, CurBattle.NumberChecker.CheckAddProgress(Card, GetNum()));
+      await CurBattle.NumberManager.AddProgress(Card.TargetEnemy, CurBattle.NumberChecker.CheckAddProgress(Card, GetNum()));
       
       // Removal is skipped when there was no interest effect.
       if (effect != null)

@@ -24,7 +24,7 @@ namespace IL
       if (effect != null)
       {
         // Must run before removal, since GetNum reads the live effect.
-        CurBattle.NumberManager.AddProgress(Card.TargetEnemy, CurBattle.NumberChecker.CheckAddProgress(Card, GetNum()));
+        await CurBattle.NumberManager.AddProgress(Card.TargetEnemy, CurBattle.NumberChecker.CheckAddProgress(Card, GetNum()));
         await CurBattle.EffectManager.RemoveEffect(effect);
       }
     }

@@ -20,5 +20,18 @@ namespace IL
         {
             return $"下{CountNum}个回合，临时耐心不消失";
         }
+
+        /// <summary>
+        /// Ages at the turn start rather than before it, so 临时耐心 still finds it when it would
+        /// expire.
+        /// </summary>
+        public override async System.Threading.Tasks.Task OnPlayerTurnPreStart()
+        {
+        }
+
+        public override async System.Threading.Tasks.Task OnPlayerTurnStart()
+        {
+            await OnOneTurnEnd();
+        }
     }
 }

@@ -16,7 +16,7 @@ namespace IL
             if (CurBattle.EffectManager.GetEffect<Effect_临时耐心>() != null)
             {
                 await NotifyApplying();
-                await CurBattle.EffectManager.AddCountableEffect<Effect_临时耐心>(-15);
+                await CurBattle.EffectManager.AddCountableEffect<Effect_临时耐心>(-System.Math.Min(15, CurBattle.NumberManager.TempPatience));
             }
         }
     }
