@@ -15,7 +15,6 @@ namespace Tests
     {
         internal static Transform Panel => CurBattle.PanelBattle.transform;
         internal static BattleCardManager Cards => CurBattle.CardManager;
-        internal static string Text(Transform t, string path = null) => (path == null ? t : t.Find(path)).GetComponent<Text>().text;
         internal static Card Hand(string name) => Cards.HandCards.First(c => c.Name == name);
         internal static Enemy Topic(int i = 0) => CurBattle.CurChallenge.Enemies[i];
         internal static string LastTip => Text(Enumerable.Range(0, UIManager.Ins.Root.childCount).Select(UIManager.Ins.Root.GetChild).Last(t => t.name == "Tip(Clone)"), "Text");
@@ -55,13 +54,6 @@ namespace Tests
         }
 
         internal static bool InHand(Card card) => Field<List<Panel_Card>>(CurBattle.PanelBattle.ShowingCards, "PanelCards").Any(p => p.Card == card);
-
-        static Vector3 Centre(RectTransform t)
-        {
-            var corners = new Vector3[4];
-            t.GetWorldCorners(corners);
-            return (corners[0] + corners[2]) / 2;
-        }
 
         static void Press(Transform icon, bool down)
         {

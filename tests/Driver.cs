@@ -81,6 +81,20 @@ namespace Tests
         /// </summary>
         public static Transform Dialog(string prefabName) => Child(UIManager.Ins.Root, prefabName + "(Clone)");
 
+        public static string Text(Transform t, string path = null) => (path == null ? t : t.Find(path)).GetComponent<Text>().text;
+
+        public static Transform WaitDialog(string name, string title = null)
+        {
+            Until(() => Dialog(name) != null && (title == null || Text(Dialog(name), "Panel/Title") == title));
+            return Dialog(name);
+        }
+
+        public static void DragOption(string name) => Drag(View<Panel_GameStartMenu>().transform.Find("Options/" + name).gameObject, new Vector2(0, 300));
+
+        public static bool Playing(string source) =>
+            ((Transform)typeof(Sound).GetField("transform", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Sound.Ins))
+                .Find(source).GetComponent<AudioSource>().isPlaying;
+
         public static void Click(Transform button) => button.GetComponent<Button>().onClick.Invoke();
 
         public static void Click(Transform parent, string path) => Click(Child(parent, path) ?? parent.Find(path));
@@ -113,7 +127,7 @@ namespace Tests
 
         public static void NewGame()
         {
-            Drag(View<Panel_GameStartMenu>().transform.Find("Options/NewGame").gameObject, new Vector2(0, 300));
+            DragOption("NewGame");
             Until(() => View<Main>() != null && View<Main>().transform.Find("Choices").childCount == 2);
         }
 
@@ -143,7 +157,7 @@ namespace Tests
         public static Panel_Enemy EnemyPanel(Enemy enemy) =>
             Field<List<Panel_Enemy>>(CurBattle.PanelBattle.PanelEnemyList, "PanelEnemies").First(p => p.CurEnemy == enemy);
 
-        static Vector3 Centre(RectTransform t)
+        public static Vector3 Centre(RectTransform t)
         {
             var corners = new Vector3[4];
             t.GetWorldCorners(corners);

@@ -19,7 +19,6 @@ namespace Tests
         static Transform Map => View<Main>().transform;
         static List<ChoiceNodeView> Nodes => Field<List<ChoiceNodeView>>(View<Main>(), "curNodeViews");
         static string[] Offered => Nodes.Select(n => n.GetType().Name.Substring(11)).ToArray();
-        static string Text(Transform t, string path) => t.Find(path).GetComponent<Text>().text;
         static int Num(string s) => int.Parse(Regex.Match(s, @"\d+").Value);
         static int Count(string name) => Data.AllCards.Count(c => c.Name == name);
 
@@ -41,15 +40,9 @@ namespace Tests
 
         static void NextLayer(int from) => Until(() => Data.CurLayerIndex == from + 1 && Nodes?.Count == 2);
 
-        static Transform Wait(string dialog)
-        {
-            Until(() => Dialog(dialog) != null);
-            return Dialog(dialog);
-        }
-
         static Transform Pick(string card)
         {
-            var d = Wait("ChooseCardInGridLayout");
+            var d = WaitDialog("ChooseCardInGridLayout");
             var content = d.Find("Scroll View/Viewport/Content");
             Tap(Enumerable.Range(0, content.childCount).Select(content.GetChild).First(c => Text(c, "Title") == card));
             Click(d, "Button");
@@ -177,19 +170,19 @@ namespace Tests
 
             Data.AddMoney(-110);
             Choose(T.修身养性);
-            Click(Wait("Confirm2"), "Panel/Cancel");
+            Click(WaitDialog("Confirm2"), "Panel/Cancel");
             Frames(5);
             Assert.Equal((l + 1, 55), (Data.CurLayerIndex, Data.PatienceMax));
             l = Data.CurLayerIndex;
             Click(Nodes[0].transform, "Button");
-            Click(Wait("Confirm2"), "Panel/Confirm");
+            Click(WaitDialog("Confirm2"), "Panel/Confirm");
             NextLayer(l);
             Assert.Equal((60, raised), (Data.PatienceMax, Data.SectionPrice_修身养性));
 
             deck = Data.AllCards.Count;
             var ads = Data.GameRecordManager.WatchAdCount;
             l = Choose(T.移除卡牌);
-            Click(Wait("Confirm2"), "Panel/Confirm");
+            Click(WaitDialog("Confirm2"), "Panel/Confirm");
             Pick("自学");
             NextLayer(l);
             Assert.Equal((deck - 1, raised, ads + 1), (Data.AllCards.Count, Data.SectionPrice_移除卡牌, Data.GameRecordManager.WatchAdCount));
@@ -209,31 +202,31 @@ namespace Tests
             Assert.Equal(deck += twice ? 2 : 1, Data.AllCards.Count);
 
             l = Choose(T.神秘宝箱);
-            Click(Wait("CardInfo"), "Button");
+            Click(WaitDialog("CardInfo"), "Button");
             NextLayer(l);
             Assert.Equal(++deck, Data.AllCards.Count);
 
             var lvl = Data.DifficultLevel;
             Data.AddMoney(100);
             l = Choose(T.赌一把);
-            Click(Wait("CardInfo"), "SkipButton");
+            Click(WaitDialog("CardInfo"), "SkipButton");
             NextLayer(l);
             Assert.Equal((100 - 35 - lvl / 2 * 3, deck), (Data.Money, Data.AllCards.Count));
 
             Data.AddMoney(-100);
             l = Choose(T.赌一把);
-            Click(Wait("Confirm2"), "Panel/Confirm");
-            Click(Wait("CardInfo"), "Button");
+            Click(WaitDialog("Confirm2"), "Panel/Confirm");
+            Click(WaitDialog("CardInfo"), "Button");
             NextLayer(l);
             Assert.Equal((++deck, CardCategory.学习), (Data.AllCards.Count, Data.AllCards.Last().Category));
 
             l = Choose(T.搏一搏);
-            Click(Wait("CardInfo"), "Button");
+            Click(WaitDialog("CardInfo"), "Button");
             NextLayer(l);
             Assert.Equal((++deck, 50 - 7 - lvl / 4, CardCategory.技能), (Data.AllCards.Count, Data.Patience, Data.AllCards.Last().Category));
 
             l = Choose(T.拼一拼);
-            Click(Wait("CardInfo"), "Button");
+            Click(WaitDialog("CardInfo"), "Button");
             NextLayer(l);
             Assert.Equal((++deck, 45 - lvl / 3, CardCategory.能力), (Data.AllCards.Count, Data.PatienceMax, Data.AllCards.Last().Category));
 
@@ -251,7 +244,7 @@ namespace Tests
             Game.UserData.UnlockedCards.RemoveAll(c => c.Name != "刷题");
             var deck = Data.AllCards.Count;
             var l = Choose(T.卡牌商店);
-            var items = Wait("CardShop").Find("Panel/Cards");
+            var items = WaitDialog("CardShop").Find("Panel/Cards");
             var n = items.childCount;
             Assert.InRange(n, 4, 7);
             for (var i = 1; i < n; i++)
@@ -266,7 +259,7 @@ namespace Tests
 
             Data.AddMoney(49);
             l = Choose(T.卡牌商店);
-            items = Wait("CardShop").Find("Panel/Cards");
+            items = WaitDialog("CardShop").Find("Panel/Cards");
             n = items.childCount;
             last = items.GetChild(n - 1);
             var cost = Num(last.Find("Money").GetComponentInChildren<Text>().text);
@@ -305,7 +298,7 @@ namespace Tests
             {
                 max -= Mathf.RoundToInt(max * 0.5f);
                 Click(Offer(node).transform, "SecondButton");
-                Assert.Equal(card, Text(Wait("CardInfo"), "Card/Card(Clone)/Title"));
+                Assert.Equal(card, Text(WaitDialog("CardInfo"), "Card/Card(Clone)/Title"));
                 Click(Dialog("CardInfo"), "Button");
                 l = Data.CurLayerIndex;
                 Click(Nodes[0].transform, "Button");
@@ -340,9 +333,9 @@ namespace Tests
 
             Data.AddMoney(30);
             l = Choose(T.升级服务);
-            Assert.Equal("无牌可升级", Text(Wait("Confirm"), "Panel/Title"));
+            Assert.Equal("无牌可升级", Text(WaitDialog("Confirm"), "Panel/Title"));
             Click(Dialog("Confirm"), "Panel/Button");
-            if (AcceptOffer(l, "再升级一次?")) Click(Wait("Confirm"), "Panel/Button");
+            if (AcceptOffer(l, "再升级一次?")) Click(WaitDialog("Confirm"), "Panel/Button");
             NextLayer(l);
             Assert.Equal((0, 0), (Data.Money, Data.GameRecordManager.UpgradeCardCount));
         }
@@ -360,7 +353,7 @@ namespace Tests
             {
                 var l = Choose(T.上交贡品);
                 Pick(card);
-                Assert.Equal(reward, Text(Wait("Confirm"), "Panel/Content"));
+                Assert.Equal(reward, Text(WaitDialog("Confirm"), "Panel/Content"));
                 Click(Dialog("Confirm"), "Panel/Button");
                 NextLayer(l);
                 Assert.Equal((--deck, patience), (Data.AllCards.Count, Data.Patience));
@@ -403,11 +396,11 @@ namespace Tests
             var node = Offer(T.锦囊妙计);
             var name = Regex.Match(Text(node.transform, "Content"), "妙技:(.+)").Groups[1].Value;
             Click(node.transform, "SecondButton");
-            Assert.Equal(name, Text(Wait("Confirm"), "Panel/Title"));
+            Assert.Equal(name, Text(WaitDialog("Confirm"), "Panel/Title"));
             Click(Dialog("Confirm"), "Panel/Button");
             var l = Data.CurLayerIndex;
             Click(node.transform, "Button");
-            if (AcceptOffer(l, "再拿个妙技?")) { Click(Wait("Confirm2"), "Panel/Confirm"); owned++; }
+            if (AcceptOffer(l, "再拿个妙技?")) { Click(WaitDialog("Confirm2"), "Panel/Confirm"); owned++; }
             NextLayer(l);
             Assert.Equal((60 - 40 - Data.DifficultLevel / 2, owned + 1), (Data.Money, Data.TechnicsManager.AllTechnics.Count));
             Assert.Contains(Data.TechnicsManager.AllTechnics, t => t.GetType().Name == "Technics_" + name);
@@ -415,7 +408,7 @@ namespace Tests
             node = Offer(T.锦囊妙计);
             name = Regex.Match(Text(node.transform, "Content"), "妙技:(.+)").Groups[1].Value;
             l = Choose(T.锦囊妙计);
-            Assert.Equal("金钱不足", Text(Wait("Confirm2"), "Panel/Title"));
+            Assert.Equal("金钱不足", Text(WaitDialog("Confirm2"), "Panel/Title"));
             Click(Dialog("Confirm2"), "Panel/Confirm");
             NextLayer(l);
             Assert.Equal(owned + 2, Data.TechnicsManager.AllTechnics.Count);
@@ -444,7 +437,7 @@ namespace Tests
                 Click(d, good ? "Panel/Button" : ad ? "Panel/Cancel" : "Panel/Confirm");
                 if (ad) text = "";
                 if (text.Contains("卡牌的机会")) Pick("自学");
-                if (text.Contains("变化") || text.StartsWith("获得一张")) Click(Wait("CardInfo"), "Button");
+                if (text.Contains("变化") || text.StartsWith("获得一张")) Click(WaitDialog("CardInfo"), "Button");
                 NextLayer(l);
                 var n = Regex.IsMatch(text, @"\d") ? Num(text) * (text.Contains('-') ? -1 : 1) : 0;
                 Assert.Equal(money + (text.StartsWith("金钱") ? n : 0), Data.Money);

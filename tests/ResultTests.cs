@@ -12,15 +12,6 @@ namespace Tests
 {
     public class ResultTests
     {
-        static string Text(Transform t, string path) => t.Find(path).GetComponent<Text>().text;
-
-        static Vector3 Centre(RectTransform t)
-        {
-            var corners = new Vector3[4];
-            t.GetWorldCorners(corners);
-            return (corners[0] + corners[2]) / 2;
-        }
-
         // Brings the first topic one point short of its max, then drags a 自学 onto it.
         static void WinWithStudyCard()
         {
@@ -32,12 +23,6 @@ namespace Tests
             Until(() => enemy.CurProgress == enemy.ProgressMax - 1);
             var panel = HandPanel(card).rectTransform;
             Drag(panel.gameObject, Centre(EnemyPanel(enemy).rectTransform) - Centre(panel));
-        }
-
-        static Transform WaitDialog(string name, string title = null)
-        {
-            Until(() => Dialog(name) != null && (title == null || Text(Dialog(name), "Panel/Title") == title));
-            return Dialog(name);
         }
 
         static int Money(Transform dialog) => int.Parse(Regex.Match(Text(dialog, "Panel/Content"), @"\+(\d+)").Groups[1].Value);
@@ -204,8 +189,6 @@ namespace Tests
             Assert.Null(Child(Dialog("Menu"), "Panel/Options/RestartLevel"));
         }
 
-        static void DragOption(string name) => Drag(View<Panel_GameStartMenu>().transform.Find("Options/" + name).gameObject, new Vector2(0, 300));
-
         [Fact]
         public void AchievementsFollowTheRunsRecords()
         {
@@ -343,9 +326,6 @@ namespace Tests
             Assert.All(unlocked, n => Assert.Contains(user.UnlockedCards, c => c.Name == n));
             Assert.Equal("累计学习进度达到1000(当前500)", user.AllAchievements.First(a => a.Name == "好学不倦").Desc);
         }
-
-        static bool Playing(string source) =>
-            ((Transform)typeof(Sound).GetField("transform", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Sound.Ins)).Find(source).GetComponent<AudioSource>().isPlaying;
 
         static string[] WinAndReadRewards()
         {

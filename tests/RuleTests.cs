@@ -202,7 +202,7 @@ namespace Tests
             var choose = Dialog("ChooseCardInHorizontalLayout");
             var content = choose.Find("Scroll View/Viewport/Content");
             Assert.Equal(4, content.childCount);
-            Tap(Enumerable.Range(0, content.childCount).Select(content.GetChild).First(t => BattleTests.Text(t, "Title") == "略有疲惫"));
+            Tap(Enumerable.Range(0, content.childCount).Select(content.GetChild).First(t => Text(t, "Title") == "略有疲惫"));
             Click(choose, "Button");
             Until(() => !Panel.Find("StopEverything").gameObject.activeSelf);
             Assert.Equal(9 + 8 + 6, topic.CurProgress);

@@ -14,12 +14,6 @@ namespace Tests
     {
         static Transform Menu => View<Panel_GameStartMenu>().transform;
 
-        internal static bool Playing(string source) =>
-            ((Transform)typeof(Sound).GetField("transform", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Sound.Ins))
-                .Find(source).GetComponent<AudioSource>().isPlaying;
-
-        internal static void DragOption(string name) => Drag(Menu.Find("Options/" + name).gameObject, new Vector2(0, 300));
-
         [Fact]
         public void StartCreatesUserDataThenLoadsIt()
         {
