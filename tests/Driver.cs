@@ -33,6 +33,8 @@ namespace Tests
             ASingleton<UIManager>.ResetIns();
             ASingleton<Sound>.ResetIns();
             ASingleton<Ad>.ResetIns();
+            // A new start is a new process: the revive offered once per challenge is offered again.
+            typeof(GameData).GetField("HasRevivedByChallengeDef", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             PlayerLoop.Reset();
             SaveDir = saveDir ?? Directory.CreateTempSubdirectory("game").FullName;
             Application.persistentDataPath = SaveDir;

@@ -109,13 +109,9 @@ namespace Tests
         }
 
         // The ad revive is remembered in a static field for the whole session; each test is a new one.
-        static void ForgetAdRevive() =>
-            typeof(GameData).GetField("HasRevivedByChallengeDef", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-
         [Fact]
         public void BattleLostRevivesOnceByTechnicsThenByAdThenLosesTheRun()
         {
-            ForgetAdRevive();
             StartBattle();
             var battle = CurBattle;
             _ = Data.TechnicsManager.AddTechnics("重获新生");
@@ -140,7 +136,6 @@ namespace Tests
             Until(() => { Click(lose, "BackToHome"); return View<Panel_GameStartMenu>() != null; });
             Assert.Null(View<Panel_Battle>());
             Assert.Null(Child(View<Panel_GameStartMenu>().transform, "Options/ContinueGame"));
-            ForgetAdRevive();
         }
 
         static void Wait(double seconds)
