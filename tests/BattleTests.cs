@@ -53,8 +53,6 @@ namespace Tests
             return card;
         }
 
-        internal static bool InHand(Card card) => Field<List<Panel_Card>>(CurBattle.PanelBattle.ShowingCards, "PanelCards").Any(p => p.Card == card);
-
         static void Press(Transform icon, bool down)
         {
             var e = new PointerEventData { pointerId = 1 };
@@ -186,8 +184,7 @@ namespace Tests
             var topic = Topic();
             Play(Hand("突击学习"), topic);
             EndTurn();
-            var panel = HandPanel(Hand("突击学习")).rectTransform;
-            Drag(panel.gameObject, Centre(topic.PanelEnemy.rectTransform) - Centre(panel));
+            DragCard(Hand("突击学习"), topic);
             Until(() => Dialog("Confirm2") != null);
             Assert.True(topic.Succeed());
             Assert.Empty(CurBattle.CurChallenge.Enemies);
@@ -210,7 +207,7 @@ namespace Tests
         {
             Fight("整数加法", "自学", "自学", "自学", "自学", "自学", "自我鼓励", "自我鼓励", "自我鼓励");
             var ad = AddToHand("求助广告");
-            Drag(HandPanel(ad).gameObject, new Vector2(0, 400));
+            DragCard(ad);
             Until(() => Dialog("Confirm2") != null);
             Assert.Equal("是否确定看广告？", Text(Dialog("Confirm2"), "Panel/Title"));
             Click(Dialog("Confirm2"), "Panel/Cancel");
@@ -218,7 +215,7 @@ namespace Tests
             Assert.Equal("你拒绝看广告", LastTip);
 
             var watched = Data.GameRecordManager.WatchAdCount;
-            Drag(HandPanel(ad).gameObject, new Vector2(0, 400));
+            DragCard(ad);
             Until(() => Dialog("Confirm2") != null);
             Click(Dialog("Confirm2"), "Panel/Confirm");
             Until(() => !Panel.Find("StopEverything").gameObject.activeSelf);

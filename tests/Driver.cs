@@ -159,24 +159,32 @@ namespace Tests
         public static Panel_Enemy EnemyPanel(Enemy enemy) =>
             Field<List<Panel_Enemy>>(CurBattle.PanelBattle.PanelEnemyList, "PanelEnemies").First(p => p.CurEnemy == enemy);
 
-        public static Vector3 Centre(RectTransform t)
+        static Vector3 Centre(RectTransform t)
         {
             var corners = new Vector3[4];
             t.GetWorldCorners(corners);
             return (corners[0] + corners[2]) / 2;
         }
 
+        public static bool InHand(Card card) => Field<List<Panel_Card>>(CurBattle.PanelBattle.ShowingCards, "PanelCards").Any(p => p.Card == card);
+
         /// <summary>
-        /// Drags a hand card onto a topic (a study card) or above the line (any other card), then
-        /// waits until the play has settled.
+        /// Drags a hand card onto a topic (a study card) or above the line (any other card).
+        /// </summary>
+        public static void DragCard(Card card, Enemy target = null)
+        {
+            var panel = HandPanel(card).rectTransform;
+            Drag(panel.gameObject, target == null ? new Vector3(0, 400) : Centre(EnemyPanel(target).rectTransform) - Centre(panel));
+        }
+
+        /// <summary>
+        /// Plays a hand card by drag, then waits until the play has settled.
         /// </summary>
         public static void PlayCard(Card card, Enemy target = null)
         {
-            var panel = HandPanel(card).rectTransform;
-            var offset = target == null ? new Vector3(0, 400) : Centre(EnemyPanel(target).rectTransform) - Centre(panel);
-            Drag(panel.gameObject, offset);
+            DragCard(card, target);
             WaitForPlayerTurn();
-            Until(() => !CurBattle.CardManager.HandCards.Contains(card) || Field<List<Panel_Card>>(CurBattle.PanelBattle.ShowingCards, "PanelCards").Any(p => p.Card == card));
+            Until(() => !CurBattle.CardManager.HandCards.Contains(card) || InHand(card));
         }
 
         public static void EndTurn()

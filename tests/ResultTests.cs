@@ -21,8 +21,7 @@ namespace Tests
             var enemy = CurBattle.CurChallenge.Enemies[0];
             _ = enemy.AddProgress(enemy.ProgressMax - 1 - enemy.CurProgress);
             Until(() => enemy.CurProgress == enemy.ProgressMax - 1);
-            var panel = HandPanel(card).rectTransform;
-            Drag(panel.gameObject, Centre(EnemyPanel(enemy).rectTransform) - Centre(panel));
+            DragCard(card, enemy);
         }
 
         static int Money(Transform dialog) => int.Parse(Regex.Match(Text(dialog, "Panel/Content"), @"\+(\d+)").Groups[1].Value);
