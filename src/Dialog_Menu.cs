@@ -26,11 +26,13 @@ namespace IL {
                 // click and turning them on does not.
                 ASingleton<Sound>.Ins.PlaySound(SoundType.Button1);
                 ASingleton<Sound>.Ins.CanPlayMusic = !ASingleton<Sound>.Ins.CanPlayMusic;
+                ASingleton<GameManager>.Ins.SaveUserData();
                 updateSoundView();
             });
             SoundEffectBtn.onClick.AddListener(() => {
                 ASingleton<Sound>.Ins.PlaySound(SoundType.Button1);
                 ASingleton<Sound>.Ins.CanPlaySound = !ASingleton<Sound>.Ins.CanPlaySound;
+                ASingleton<GameManager>.Ins.SaveUserData();
                 updateSoundView();
             });
             // Restart and skip only make sense inside a battle; skipping is also hidden on boss

@@ -66,6 +66,7 @@ namespace IL {
         {
             // Stored before closing so doneAction sees the new selection.
             userData.SelectedGameLevel = level;
+            ASingleton<GameManager>.Ins.SaveUserData();
             Close();
             doneAction?.Invoke();
         }

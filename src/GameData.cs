@@ -473,9 +473,10 @@ namespace IL
                         else
                         {
                             await Ad.Ins.ShowAd();
-                            // Outside a battle the revive only refills patience. IsGameLosing
-                            // stays true in memory until the next save overwrites it.
+                            // Outside a battle the revive refills patience and the run is no
+                            // longer losing, so the next save keeps it.
                             Patience = PatienceMax;
+                            IsGameLosing = false;
                         }
 
                         IsCheckingGameLose = false;

@@ -178,7 +178,10 @@ namespace IL
                 Battle.End();
             }
 
+            // The ad just watched to restart or revive stays counted in the reloaded run.
+            int watchAdCount = GameData.GameRecordManager.WatchAdCount;
             LoadGameData();
+            GameData.GameRecordManager.WatchAdCount = watchAdCount;
             if (fullPatience)
             {
                 GameData.HackSetPatience(GameData.PatienceMax);

@@ -384,6 +384,20 @@ namespace Tests
             l = Choose(T.不劳而获);
             NextLayer(l);
             Assert.InRange(Data.Money - before, (int)(35 * 0.95f * 0.8f), (int)(35 * 0.95f * 1.2f));
+
+            Data.HackSetPatience(10);
+            l = Choose(T.去兼职);
+            Click(WaitDialog("Confirm2", "游戏复活？"), "Panel/Confirm");
+            NextLayer(l);
+            Start(SaveDir);
+            DragOption("ContinueGame");
+            Until(() => View<Main>() != null && Nodes?.Count == 2);
+            Assert.Equal((l + 1, Data.PatienceMax), (Data.CurLayerIndex, Data.Patience));
+            Data.HackSetPatience(10);
+            Choose(T.去兼职);
+            Click(WaitDialog("Confirm2", "游戏复活？"), "Panel/Cancel");
+            Until(() => View<Panel_GameLose>() != null);
+            Assert.False(HasSavedGame);
         }
 
         [Fact]

@@ -121,11 +121,12 @@ namespace Tests
 
             EndTurnsAtLastPatience(() => Dialog("Confirm2") != null);
             Assert.Equal("游戏复活？", Text(Dialog("Confirm2"), "Panel/Title"));
+            var ads = Data.GameRecordManager.WatchAdCount;
             Click(Dialog("Confirm2"), "Panel/Confirm");
             Until(() => CurBattle != battle);
             WaitForPlayerTurn();
             Assert.Same(battle.CurChallengeDef, CurBattle.CurChallengeDef);
-            Assert.Equal(Data.PatienceMax, Data.Patience);
+            Assert.Equal((Data.PatienceMax, ads + 1), (Data.Patience, Data.GameRecordManager.WatchAdCount));
 
             EndTurnsAtLastPatience(() => View<Panel_GameLose>() != null);
             Assert.Null(Dialog("Confirm2"));
@@ -359,11 +360,12 @@ namespace Tests
             var (battle, deck) = (CurBattle, Deck());
             EndTurn();
             Assert.True(Data.Patience < Data.PatienceMax);
+            var ads = Data.GameRecordManager.WatchAdCount;
             Click(View<TopBar>().transform, "Content/Menu");
             Click(Dialog("Menu"), "Panel/Options/RestartLevel");
             Until(() => CurBattle != battle);
             WaitForPlayerTurn();
-            Assert.Equal(Data.PatienceMax, Data.Patience);
+            Assert.Equal((Data.PatienceMax, ads + 1), (Data.Patience, Data.GameRecordManager.WatchAdCount));
             Assert.Same(battle.CurChallengeDef, CurBattle.CurChallengeDef);
             Assert.Equal(deck, Deck());
 

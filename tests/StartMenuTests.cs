@@ -44,6 +44,8 @@ namespace Tests
             Assert.Equal(2, Game.UserData.SelectedGameLevel);
             Assert.Null(Dialog("SelectGameLevel"));
             Assert.Equal("难度等级:2", Menu.Find("Options/NewGame/GameLevel/Text").GetComponent<Text>().text);
+            Start(SaveDir);
+            Assert.Equal("难度等级:2", Menu.Find("Options/NewGame/GameLevel/Text").GetComponent<Text>().text);
         }
 
         [Fact]
@@ -136,6 +138,8 @@ namespace Tests
             Assert.Null(View<Main>());
             Assert.True(HasSavedGame);
 
+            Start(SaveDir);
+            Assert.False(Playing("Music_Start") || Sound.Ins.CanPlaySound);
             DragOption("ContinueGame");
             Until(() => View<Main>() != null);
             Click(View<TopBar>().transform, "Content/Menu");
