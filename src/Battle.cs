@@ -139,9 +139,16 @@ namespace IL
 
             if (CurChallenge.Succeed())
             {
+                // A win found in the turn flow unwinds it as a loss does. A card that wins while the
+                // player plays still finishes its own steps.
+                bool stopTurnFlow = curStatus != BattleStatus.PlayerPlay;
                 SwitchStatus(BattleStatus.BattleWin);
                 PanelBattle.ShowBattleResult(BattleResult.Win);
                 IsGameEnd = true;
+                if (stopTurnFlow)
+                {
+                    StopAndExit();
+                }
                 return;
             }
 

@@ -52,9 +52,12 @@ namespace IL
 
         public async Task ShowCards(List<Card> cards)
         {
-            // An empty list returns without calling Destroy, so the layer stays alive.
+            // An empty list destroys the layer at once.
             if (cards.Count == 0)
+            {
+                Destroy();
                 return;
+            }
             foreach (Card c in cards)
             {
                 Sound.Ins.PlaySound(SoundType.UpgradeCard);

@@ -14,8 +14,7 @@ namespace IL
     
     public override string GetDesc()
     {
-      // Description text is used unformatted here, so its placeholders stay literal.
-      return $"回合结束时，添加{turnCount}层<{effect}>({GameManager.Ins.EffectDescLister.EffectDesc[effect]})";
+      return $"回合结束时，添加{turnCount}层<{effect}>({string.Format(GameManager.Ins.EffectDescLister.EffectDesc[effect], turnCount)})";
     }
 
     public override async Task OnTurnEnd()

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using System.Threading.Tasks;
 using LitJson;
@@ -135,7 +136,7 @@ namespace IL {
 					field.SetValue(res, int.Parse(fieldValueStr));
 				}
 				else if (fieldType == typeof(float)) {
-					field.SetValue(res, float.Parse(fieldValueStr));
+					field.SetValue(res, float.Parse(fieldValueStr, CultureInfo.InvariantCulture));
 				}
 				else if (fieldType == typeof(string)) {
 					field.SetValue(res, fieldValueStr.Trim());

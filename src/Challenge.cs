@@ -182,7 +182,14 @@ namespace IL
                     }
                 }
 
-                await Battle.CheckGameWinOrLose();
+                try
+                {
+                    await Battle.CheckGameWinOrLose();
+                }
+                catch (TaskCanceledException)
+                {
+                    // A win or loss found here ends this handler only.
+                }
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using System.IO;
@@ -255,7 +256,7 @@ namespace IL
                 {
                     NodeType = nodeType,
                     CanAppearRepeatedly = row[1] == "多次",
-                    ExpectedAppearCount = float.Parse(row[2])
+                    ExpectedAppearCount = float.Parse(row[2], CultureInfo.InvariantCulture)
                 };
                 configs.Add(config);
             }

@@ -24,7 +24,7 @@ namespace IL
         public override async Task OnPlayerTurnEnd()
         {
             // With no enemies the target is null.
-            battle.NumberManager.AddProgress(battle.CurChallenge.FindEnemyOfMostProgress(), CountNum);
+            await battle.NumberManager.AddProgress(battle.CurChallenge.FindEnemyOfMostProgress(), CountNum);
             CountNum--;
             await NotifyApplying();
             // Decays 3, 2, 1 for a total of 6 progress before removal.

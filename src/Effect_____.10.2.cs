@@ -34,7 +34,7 @@ namespace IL
 			{
 				if (from is Enemy enemy)
 				{
-					battle.NumberManager.AddProgress(enemy, CountNum * (-changedNum));
+					await battle.NumberManager.AddProgress(enemy, CountNum * (-changedNum));
 					await NotifyApplying();
 				}
 			}

@@ -45,7 +45,7 @@ namespace IL
 					await NotifyApplying();
 					if (CountNum <= 0)
 					{
-						battle.EffectManager.RemoveEffect(this);
+						await battle.EffectManager.RemoveEffect(this);
 					}
 				}
 			}

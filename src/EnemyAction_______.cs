@@ -28,14 +28,13 @@ namespace IL
         {
             if (target == "self")
             {
-                // Not awaited, so this returns before the win and loss check runs.
-                CurEnemy.AddProgress(-num);
+                await CurEnemy.AddProgress(-num);
             }
             else if (target == "all")
             {
                 foreach (var item in CurBattle.CurChallenge.Enemies.ToList())
                 {
-                    item.AddProgress(-num);
+                    await item.AddProgress(-num);
                 }
             }
             // The penalty grows every time it is used: num 2 with inc 1 gives 2, then 3, then 4.

@@ -21,7 +21,7 @@ namespace IL
             if (card.Category != CardCategory.学习)
             {
                 await NotifyApplying();
-                enemy.AddProgress(-num);
+                await enemy.AddProgress(-num);
             }
         }
     }

@@ -21,7 +21,7 @@ namespace IL
             {
                 await NotifyApplying();
                 // Adding the full max completes the topic from any current progress.
-                enemy.AddProgress(enemy.ProgressMax);
+                await enemy.AddProgress(enemy.ProgressMax);
             }
         }
     }

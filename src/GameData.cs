@@ -336,9 +336,9 @@ namespace IL
                     config.AppearProba = config.ExpectedAppearCount / expectedAppearCountTotal;
                 }
 
-                // On layers 1 to 3 the first choice is forced to the challenge node, even when no
-                // next challenge is available and that type was filtered out.
-                if (CurLayerIndex <= 3)
+                // On layers 1 to 3 the first choice is forced to the challenge node, unless that
+                // type was filtered out.
+                if (CurLayerIndex <= 3 && availConfigs.Exists(c => c.NodeType == ChoiceNodeType.挑战学习))
                 {
                     nodeTypes[0] = ChoiceNodeType.挑战学习; //开局必定是挑战学习
                 }

@@ -112,8 +112,7 @@ namespace IL
 
                 if (!BeatBossInFullPatience)
                 {
-                    // Despite the name, this is checked on every battle win, not only boss wins.
-                    BeatBossInFullPatience = battle.GameData.Patience == battle.GameData.PatienceMax;
+                    BeatBossInFullPatience = battle.GameData.IsBossLayer() && battle.GameData.Patience == battle.GameData.PatienceMax;
                 }
             }
         }

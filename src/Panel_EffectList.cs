@@ -98,6 +98,7 @@ namespace IL
             }
             // Existing effects are not recreated here; effect panels come back only through later
             // Add events.
+            effects.Clear();
             panelEffects.Clear();
             panelTechnicses.Clear();
             if (this.TechnicsManager != null)

@@ -96,7 +96,7 @@ namespace IL
         float panelHeight => rectTransform.rect.height;
         /// <summary>
         /// Places one panel at 1.5x. Two panels go at ±quarter width, 1.1x. Three or more form a
-        /// 2x2 grid at ±quarter width and height. A fifth or later panel is never positioned.
+        /// 2x2 grid at 1x, at ±quarter width and height. A fifth or later panel is never positioned.
         /// </summary>
         void AdjustViews()
         {
@@ -113,6 +113,10 @@ namespace IL
             }
             else if (PanelEnemies.Count > 2)
             {
+                foreach (var panel in PanelEnemies)
+                {
+                    panel.rectTransform.localScale = Vector3.one;
+                }
                 PanelEnemies[0].rectTransform.anchoredPosition = new Vector2(panelWidth * -0.25f, panelHeight * 0.25f);
                 PanelEnemies[1].rectTransform.anchoredPosition = new Vector2(panelWidth * 0.25f, panelHeight * 0.25f);
                 PanelEnemies[2].rectTransform.anchoredPosition = new Vector2(panelWidth * -0.25f, panelHeight * -0.25f);

@@ -55,6 +55,11 @@ namespace IL
         {
 			PointerDownEventListener.Get(gameObject).onEvent -= ShowTipDesc;
 			PointerUpEventListener.Get(gameObject).onEvent -= HideTipDesc;
+			if (tip != null)
+			{
+				tip.Destroy();
+				tip = null;
+			}
 		}
 		
         private void ShowTipDesc(PointerEventData data)

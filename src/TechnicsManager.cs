@@ -108,10 +108,11 @@ namespace IL
         public async Task AddTechnics(string technicsName)
         {
             var type = Type.GetType("IL.Technics_" + technicsName);
-            // An unknown name is only logged; the next line then throws because the type is null.
+            // An unknown name is only logged, and nothing is added.
             if (type is null)
             {
                 Debug.LogError("Cannot Find the technics: " + technicsName);
+                return;
             }
             await AddTechnics(Activator.CreateInstance(type) as Technics);
         }

@@ -128,8 +128,7 @@ namespace IL
                 AllUnlockAndLockCards[name] = true;
                 lockedCards.RemoveAt(index);
             }
-            // The returned cards are not added to UnlockedCards here; that list is rebuilt only on
-            // init and load.
+            UpdateUnlockedCards();
             SaveData();
             return unlockedCards;
         }

@@ -203,6 +203,56 @@ namespace Tests
         }
 
         [Fact]
+        public void BattleWonByAnEffectEndsTheTurnFlowAndAWinningCardStillFinishes()
+        {
+            // Ends the turn; the win must come in it, and no topic turn or new player turn follows.
+            static void WonAtTurnEnd()
+            {
+                var battle = CurBattle;
+                Click(Panel, "EndTurn/YourTurn");
+                Until(() => Dialog("Confirm2") != null);
+                Frames(2);
+                Assert.False(PlayerLoop.RunUntil(() => battle.CurStatus != BattleStatus.BattleEnd, 3));
+                Assert.Equal("挑战学习成功！", Text(Dialog("Confirm2"), "Panel/Title"));
+            }
+
+            // 水到渠成 completes the topic at the sixth turn's end.
+            Fight("立体几何", "自我鼓励");
+            for (var i = 0; i < 5; i++)
+                EndTurn();
+            WonAtTurnEnd();
+
+            // 兴趣 studies at the turn's end.
+            Fight("整数加法", "兴致勃勃");
+            Play(Hand("兴致勃勃"));
+            _ = Topic().AddProgress(Topic().ProgressMax - 2);
+            WonAtTurnEnd();
+
+            // 苦尽甘来 studies the topic that has just cost patience in its own turn.
+            Fight("整数加法", "苦中作乐");
+            Play(Hand("苦中作乐"));
+            _ = Topic().AddProgress(Topic().ProgressMax - 1);
+            WonAtTurnEnd();
+
+            // 集合 stays listed once learnt, so its own change handler is the first to find the win,
+            // and ends without an error.
+            Fight("集合", "兴致勃勃");
+            Play(Hand("兴致勃勃"));
+            _ = Topic().AddProgress(Topic().ProgressMax - 2);
+            Click(Panel, "EndTurn/YourTurn");
+            Until(() => Dialog("Confirm2") != null);
+            Frames(2);
+
+            // 学以致用 wins with its progress, then still raises the patience limit.
+            Fight("整数加法", "学以致用");
+            var max = Data.PatienceMax;
+            _ = Topic().AddProgress(Topic().ProgressMax - 1);
+            DragCard(Hand("学以致用"), Topic());
+            Until(() => Dialog("Confirm2") != null);
+            Eq(max + 3, () => Data.PatienceMax);
+        }
+
+        [Fact]
         public void WatchAdCardAsksShowsAnAdThenDraws()
         {
             Fight("整数加法", "自学", "自学", "自学", "自学", "自学", "自我鼓励", "自我鼓励", "自我鼓励");

@@ -12,7 +12,7 @@ namespace Tests
 {
     public class ResultTests
     {
-        // Brings the first topic one point short of its max, then drags a 自学 onto it.
+        // Brings the first topic one point short of its max and patience to full, then drags a 自学 onto it.
         static void WinWithStudyCard()
         {
             Card card;
@@ -21,6 +21,7 @@ namespace Tests
             var enemy = CurBattle.CurChallenge.Enemies[0];
             _ = enemy.AddProgress(enemy.ProgressMax - 1 - enemy.CurProgress);
             Until(() => enemy.CurProgress == enemy.ProgressMax - 1);
+            Data.AddPatience(Data.PatienceMax - Data.Patience);
             DragCard(card, enemy);
         }
 
@@ -53,6 +54,7 @@ namespace Tests
             Assert.Equal(money * 3, Data.Money);
             Assert.Equal(money * 3, Data.GameRecordManager.RewardMoneyTotal);
             Assert.Equal(1, Data.GameRecordManager.CompleteChallengeCount);
+            Assert.False(Data.GameRecordManager.BeatBossInFullPatience);
             Assert.Equal(picked, Data.AllCards.Last().Name);
             Assert.Equal(deck + 1, JsonMapper.ToObject(SavedGame)["AllCards"].Count);
             Assert.Null(CurBattle);
@@ -169,6 +171,7 @@ namespace Tests
             Click(win, "BackToHome");
             Until(() => View<Panel_GameStartMenu>() != null);
             Assert.Null(View<Panel_Battle>());
+            Assert.All(unlocked, n => Assert.Contains(user.UnlockedCards, c => c.Name == n));
             var menu = View<Panel_GameStartMenu>().transform;
             Assert.Equal($"查看已解锁的成就\n(5/{user.AllAchievements.Count})", Text(menu, "Options/Achievements/Text"));
             Assert.Equal($"查看已解锁的卡牌\n({user.AllUnlockAndLockCards.Count - locked.Count + 3}/{user.AllUnlockAndLockCards.Count})", Text(menu, "Options/Cards/Text"));

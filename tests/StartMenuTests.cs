@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -26,8 +27,20 @@ namespace Tests
 
             Game.UserData.UnlockGameLevel = 3;
             Game.SaveUserData();
-            Start(SaveDir);
+            // A device whose locale writes decimals with a comma reads the configs as any other.
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            (CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator, CultureInfo.CurrentCulture.NumberFormat.NumberGroupSeparator) = (",", ".");
+            try
+            {
+                Start(SaveDir);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
             Assert.Equal(3, Game.UserData.UnlockGameLevel);
+            Assert.Equal(1.5f, Game.MapNodeConfigLister.Configs.First(c => c.NodeType == ChoiceNodeType.移除卡牌).ExpectedAppearCount);
         }
 
         [Fact]
