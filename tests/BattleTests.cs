@@ -205,15 +205,29 @@ namespace Tests
         [Fact]
         public void BattleWonByAnEffectEndsTheTurnFlowAndAWinningCardStillFinishes()
         {
-            // Ends the turn; the win must come in it, and no topic turn or new player turn follows.
-            static void WonAtTurnEnd()
+            // A fight in which the card is played first, then the topic is brought shortBy short of its max.
+            static void PlayedThenNear(string challenge, string card, int shortBy)
             {
-                var battle = CurBattle;
+                Fight(challenge, card);
+                Play(Hand(card));
+                _ = Topic().AddProgress(Topic().ProgressMax - shortBy);
+            }
+
+            // Ends the turn, and the win comes in it.
+            static void EndTurnIntoWin()
+            {
                 Click(Panel, "EndTurn/YourTurn");
                 Until(() => Dialog("Confirm2") != null);
                 Frames(2);
-                Assert.False(PlayerLoop.RunUntil(() => battle.CurStatus != BattleStatus.BattleEnd, 3));
                 Assert.Equal("挑战学习成功！", Text(Dialog("Confirm2"), "Panel/Title"));
+            }
+
+            // No topic turn or new player turn follows the win.
+            static void WonAtTurnEnd()
+            {
+                var battle = CurBattle;
+                EndTurnIntoWin();
+                Assert.False(PlayerLoop.RunUntil(() => battle.CurStatus != BattleStatus.BattleEnd, 3));
             }
 
             // 水到渠成 completes the topic at the sixth turn's end.
@@ -223,25 +237,17 @@ namespace Tests
             WonAtTurnEnd();
 
             // 兴趣 studies at the turn's end.
-            Fight("整数加法", "兴致勃勃");
-            Play(Hand("兴致勃勃"));
-            _ = Topic().AddProgress(Topic().ProgressMax - 2);
+            PlayedThenNear("整数加法", "兴致勃勃", 2);
             WonAtTurnEnd();
 
             // 苦尽甘来 studies the topic that has just cost patience in its own turn.
-            Fight("整数加法", "苦中作乐");
-            Play(Hand("苦中作乐"));
-            _ = Topic().AddProgress(Topic().ProgressMax - 1);
+            PlayedThenNear("整数加法", "苦中作乐", 1);
             WonAtTurnEnd();
 
             // 集合 stays listed once learnt, so its own change handler is the first to find the win,
             // and ends without an error.
-            Fight("集合", "兴致勃勃");
-            Play(Hand("兴致勃勃"));
-            _ = Topic().AddProgress(Topic().ProgressMax - 2);
-            Click(Panel, "EndTurn/YourTurn");
-            Until(() => Dialog("Confirm2") != null);
-            Frames(2);
+            PlayedThenNear("集合", "兴致勃勃", 2);
+            EndTurnIntoWin();
 
             // 学以致用 wins with its progress, then still raises the patience limit.
             Fight("整数加法", "学以致用");
