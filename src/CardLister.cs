@@ -68,7 +68,7 @@ namespace IL
         /// </summary>
         public Card ObtainRandomCard()
         {
-            var cs = ASingleton<GameManager>.Ins.UserData.UnlockedCards.Where(c => !c.IsUpgradedCard && c.Frequency > 0)
+            var cs = GameManager.Ins.UserData.UnlockedCards.Where(c => !c.IsUpgradedCard && c.Frequency > 0)
                 .ToList();
 
             // The chosen name passes through GameUtils.OnObtainCard before cloning, so the
@@ -78,7 +78,7 @@ namespace IL
 
         public Card ObtainRandomCard(CardCategory category)
         {
-            var cs = ASingleton<GameManager>.Ins.UserData.UnlockedCards.Where(c => !c.IsUpgradedCard && c.Frequency > 0 && c.Category==category)
+            var cs = GameManager.Ins.UserData.UnlockedCards.Where(c => !c.IsUpgradedCard && c.Frequency > 0 && c.Category==category)
                 .ToList();
 
             return GetCopiedCard(GameUtils.OnObtainCard(cs[UnityEngine.Random.Range(0, cs.Count)].Name));
@@ -89,7 +89,7 @@ namespace IL
         /// </summary>
         public List<Card> ObtainRewardCards(bool isBossReward)
         {
-            List<Card> cardList = ASingleton<GameManager>.Ins.UserData.UnlockedCards.Where(c =>
+            List<Card> cardList = GameManager.Ins.UserData.UnlockedCards.Where(c =>
                 !c.IsUpgradedCard && c.Frequency > 0 && c.Name != "自学" && c.Name != "自我鼓励").ToList();
 
             // Sorted by Frequency descending, so cardList[0] holds the maximum and boss rewards

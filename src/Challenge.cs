@@ -55,12 +55,12 @@ namespace IL
                 Enemy enemy = null;
                 if (enemyType == null)
                 {
-                    enemy = new Enemy(battle, ASingleton<GameManager>.Ins.EnemyDefLister.GetEnemyDef(enemyName));
+                    enemy = new Enemy(battle, GameManager.Ins.EnemyDefLister.GetEnemyDef(enemyName));
                 }
                 else
                 {
                     enemy = Activator.CreateInstance(enemyType, battle,
-                            ASingleton<GameManager>.Ins.EnemyDefLister.GetEnemyDef(enemyName)) as
+                            GameManager.Ins.EnemyDefLister.GetEnemyDef(enemyName)) as
                         Enemy;
                 }
 
@@ -154,7 +154,7 @@ namespace IL
         /// </summary>
         public Enemy AddEnemy(string enemyName)
         {
-            Enemy enemy = new Enemy(Battle, ASingleton<GameManager>.Ins.EnemyDefLister.GetEnemyDef(enemyName));
+            Enemy enemy = new Enemy(Battle, GameManager.Ins.EnemyDefLister.GetEnemyDef(enemyName));
             Enemies.Add(enemy);
             enemy.OnChanged += () => OnEnemyChanged(enemy);
             enemy.Init();

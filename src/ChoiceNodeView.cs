@@ -32,7 +32,7 @@ namespace IL
 
         public Main Main;
         protected abstract string Content { get; }
-        public GameData GameData => ASingleton<GameManager>.Ins.GameData;
+        public GameData GameData => GameManager.Ins.GameData;
         /// <summary>
         /// The part after the first underscore of the class name, which must match an enum name for
         /// the hue to be found.
@@ -56,7 +56,7 @@ namespace IL
             btn.GetComponentInChildren<Text>().text = FirstButtonText;
             btn.onClick.AddListener(() =>
             {
-                ASingleton<Sound>.Ins.PlaySound(SoundType.Button3);
+                Sound.Ins.PlaySound(SoundType.Button3);
                 OnFirstButtonClick();
             });
 
@@ -66,7 +66,7 @@ namespace IL
             secondBtn.GetComponentInChildren<Text>().text = SecondButtonText;
             secondBtn.onClick.AddListener(() =>
             {
-                ASingleton<Sound>.Ins.PlaySound(SoundType.Button3);
+                Sound.Ins.PlaySound(SoundType.Button3);
                 OnSecondButtonClick();
             });
 
@@ -114,7 +114,7 @@ namespace IL
 
             // The removal animation runs before the card leaves AllCards.
             Card card = r[0];
-            ASingleton<Sound>.Ins.PlaySound(SoundType.DissolveCard);
+            Sound.Ins.PlaySound(SoundType.DissolveCard);
             await CardAnimateLayer.Create().RemoveCard(card);
             GameData.AllCards.Remove(card);
             GameData.GameRecordManager.RemoveCardCount++;
@@ -146,7 +146,7 @@ namespace IL
                 GameData.AllCards.Remove(card);
                 // A clone is stored so the deck never shares the upgraded template from
                 // CardLister.
-                Card upgradedCard = ASingleton<GameManager>.Ins.CardLister.GetUpgradedCard(card.Name).Clone();
+                Card upgradedCard = GameManager.Ins.CardLister.GetUpgradedCard(card.Name).Clone();
                 GameData.AllCards.Add(upgradedCard);
                 GameData.GameRecordManager.UpgradeCardCount++;
                 await CardAnimateLayer.Create().ShowCards(new List<Card>() { upgradedCard });
@@ -162,11 +162,11 @@ namespace IL
 
             Card card = r[0];
             GameData.AllCards.Remove(card);
-            var allNormalCards = ASingleton<GameManager>.Ins.UserData.UnlockedCards
+            var allNormalCards = GameManager.Ins.UserData.UnlockedCards
                 .Where(c => !c.IsUpgradedCard && c.Frequency > 0 && c.Name != card.Name).ToList();
             // An empty list makes Range return 0 and the index fails.
             var randomName = allNormalCards[UnityEngine.Random.Range(0, allNormalCards.Count)].Name;
-            Card newCard = ASingleton<GameManager>.Ins.CardLister.GetCopiedCard(GameUtils.OnObtainCard(randomName));
+            Card newCard = GameManager.Ins.CardLister.GetCopiedCard(GameUtils.OnObtainCard(randomName));
             GameData.AllCards.Add(newCard);
             await Dialog_CardInfo.Create().SetTitle("变化后的卡牌").SetCard(newCard).WaitForDone();
         }

@@ -21,7 +21,7 @@ namespace IL
             GameData.AddPatienceMax(-UnityEngine.Mathf.RoundToInt(GameData.PatienceMax * 0.5f));
             for (int i = 0; i < 4; i++)
             {
-                Card tianFeng = ASingleton<GameManager>.Ins.CardLister.GetCopiedCard(GameUtils.OnObtainCard("坚强不屈"));
+                Card tianFeng = GameManager.Ins.CardLister.GetCopiedCard(GameUtils.OnObtainCard("坚强不屈"));
                 await CardAnimateLayer.Create().AddNewCard(tianFeng);
                 GameData.AllCards.Add(tianFeng);
             }

@@ -20,7 +20,7 @@ namespace IL
             }
             else if (await Dialog_Confirm2.Create().SetTitle("金钱不足").SetContent("金钱不足，无法选择\n看一次广告，可免费提高耐心上限").SetConfirmText("看广告").SetCancelText("不看").WaitForDone())
             {
-                await ASingleton<Ad>.Ins.ShowAd();
+                await Ad.Ins.ShowAd();
                 GameData.AddPatienceMax(5);
                 await ExitAndEnterNextLevel();
             }

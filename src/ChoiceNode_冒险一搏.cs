@@ -30,14 +30,14 @@ namespace IL
                 valid = await Dialog_Confirm2.Create().SetTitle("金钱不足").SetContent("金钱不足，无法获得\n看一次广告，可免费获得这张牌").SetConfirmText("看广告").SetCancelText("不看").WaitForDone();
                 if (valid)
                 {
-                    await ASingleton<Ad>.Ins.ShowAd();
+                    await Ad.Ins.ShowAd();
                 }
             }
 
             if (valid)
             {
                 await ExitCurrentLevel();
-                Card card = ASingleton<GameManager>.Ins.CardLister.GetCopiedCard(GameUtils.OnObtainCard("日积月累"));
+                Card card = GameManager.Ins.CardLister.GetCopiedCard(GameUtils.OnObtainCard("日积月累"));
                 await CardAnimateLayer.Create().AddNewCard(card);
                 GameData.AllCards.Add(card);
                 await EnterNextLevel();

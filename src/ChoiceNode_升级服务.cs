@@ -25,7 +25,7 @@ namespace IL
 
                 // There is a 50% chance, when an ad is available, of offering a second free
                 // upgrade.
-                if (UnityEngine.Random.value < 0.5f && ASingleton<Ad>.Ins.CanShowAd())
+                if (UnityEngine.Random.value < 0.5f && Ad.Ins.CanShowAd())
                 {
                     if (await Dialog_Confirm2.Create().SetTitle("再升级一次?")
                     .SetContent("看一次广告，可免费升级一张卡牌")
@@ -33,7 +33,7 @@ namespace IL
                     .SetCancelText("不看")
                     .WaitForDone())
                     {
-                        await ASingleton<Ad>.Ins.ShowAd();
+                        await Ad.Ins.ShowAd();
                         await CommonAction_UpgradeOneCard();
                     }
                 }
@@ -42,7 +42,7 @@ namespace IL
             }
             else if (await Dialog_Confirm2.Create().SetTitle("金钱不足").SetContent("金钱不足，无法升级\n看一次广告，可免费升级一张卡牌").SetConfirmText("看广告").SetCancelText("不看").WaitForDone())
             {
-                await ASingleton<Ad>.Ins.ShowAd();
+                await Ad.Ins.ShowAd();
                 await ExitCurrentLevel();
                 await CommonAction_UpgradeOneCard();
                 await EnterNextLevel();

@@ -17,12 +17,12 @@ namespace IL
 			await CopyCard();
 			// The extra ad offer appears on about half the visits and only when an ad can be
 			// shown.
-			if ( Random.value < 0.5f && ASingleton<Ad>.Ins.CanShowAd() )
+			if ( Random.value < 0.5f && Ad.Ins.CanShowAd() )
 			{
 				if ( await Dialog_Confirm2.Create().SetTitle( "再复制一次?" ).SetContent( "看一次广告，还可再复制一张卡牌" )
 					.SetConfirmText( "看广告" ).SetCancelText( "不看" ).WaitForDone() )
 				{
-					await ASingleton<Ad>.Ins.ShowAd();
+					await Ad.Ins.ShowAd();
 					await CopyCard();
 				}
 			}

@@ -20,12 +20,12 @@ namespace IL
 				GameData.SectionPrice_移除卡牌 = GameData.IncreaseSectionPrice( GameData.SectionPrice_移除卡牌 );
 				await ExitCurrentLevel();
 				await CommonAction_RemoveOneCard();
-				if ( Random.value < 0.5f && ASingleton<Ad>.Ins.CanShowAd() )
+				if ( Random.value < 0.5f && Ad.Ins.CanShowAd() )
 				{
 					if ( await Dialog_Confirm2.Create().SetTitle( "再移除一次?" ).SetContent( "看一次广告，可免费移除一张卡牌" )
 						.SetConfirmText( "看广告" ).SetCancelText( "不看" ).WaitForDone() )
 					{
-						await ASingleton<Ad>.Ins.ShowAd();
+						await Ad.Ins.ShowAd();
 						await CommonAction_RemoveOneCard();
 					}
 				}
@@ -38,7 +38,7 @@ namespace IL
 				if ( await Dialog_Confirm2.Create().SetTitle( "金钱不足" ).SetContent( "金钱不足，无法移除\n看一次广告，可免费移除一张卡牌" )
 					.SetConfirmText( "看广告" ).SetCancelText( "不看" ).WaitForDone() )
 				{
-					await ASingleton<Ad>.Ins.ShowAd();
+					await Ad.Ins.ShowAd();
 					await ExitCurrentLevel();
 					await CommonAction_RemoveOneCard();
 					await EnterNextLevel();

@@ -137,12 +137,12 @@ namespace IL
 					};
 					btnText = "查看";
 				}
-				if ( ASingleton<Ad>.Ins.CanShowAd() )
+				if ( Ad.Ins.CanShowAd() )
 				{
 					// A false result means the ad button, which skips the penalty after the ad.
 					if ( !( await Dialog_Confirm2.Create().SetTitle( "运气真差！" ).SetContent( str ).SetConfirmText( btnText ).SetCancelText( "看广告免除惩罚" ).WaitForDone() ) )
 					{
-						await ASingleton<Ad>.Ins.ShowAd();
+						await Ad.Ins.ShowAd();
 					}
 					else
 					{

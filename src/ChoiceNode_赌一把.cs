@@ -38,7 +38,7 @@ namespace IL
 				if ( await Dialog_Confirm2.Create().SetTitle( "金钱不足" ).SetContent( "金钱不足，无法获得\n看一次广告，可免费获得一张随机学习牌" )
 					.SetConfirmText( "看广告" ).SetCancelText( "不看" ).WaitForDone() )
 				{
-					await ASingleton<Ad>.Ins.ShowAd();
+					await Ad.Ins.ShowAd();
 					await ExitCurrentLevel();
 					Card newCard = GameManager.Ins.CardLister.ObtainRandomCard( CardCategory.学习 );
 					// The card is still skippable after the ad; a false result keeps nothing.

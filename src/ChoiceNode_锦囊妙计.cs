@@ -32,12 +32,12 @@ namespace IL
 			{
 				await ExitCurrentLevel();
 				await GameData.TechnicsManager.AddTechnics( technicsDef.Name );
-				if ( Random.value < 0.5f && ASingleton<Ad>.Ins.CanShowAd() )
+				if ( Random.value < 0.5f && Ad.Ins.CanShowAd() )
 				{
 					if ( await Dialog_Confirm2.Create().SetTitle( "再拿个妙技?" ).SetContent( "看一次广告，可免费获得一个妙技" )
 						.SetConfirmText( "看广告" ).SetCancelText( "不看" ).WaitForDone() )
 					{
-						await ASingleton<Ad>.Ins.ShowAd();
+						await Ad.Ins.ShowAd();
 						// The bonus draws a fresh skill, which the player may still decline.
 						TechnicsDef Def = GameData.GetNextTechnics();
 						if ( await Dialog_Confirm2.Create().SetTitle( "获得一个妙技" ).SetContent( Def.Name + ":" + Def.Desc )
@@ -54,7 +54,7 @@ namespace IL
 				if ( await Dialog_Confirm2.Create().SetTitle( "金钱不足" ).SetContent( "金钱不足，无法获得\n看一次广告，免费获得此妙技" )
 					.SetConfirmText( "看广告" ).SetCancelText( "不看" ).WaitForDone() )
 				{
-					await ASingleton<Ad>.Ins.ShowAd();
+					await Ad.Ins.ShowAd();
 					await ExitCurrentLevel();
 					// When money is short, the ad grants the offered skill without charging.
 					await GameData.TechnicsManager.AddTechnics( technicsDef.Name );

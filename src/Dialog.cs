@@ -15,7 +15,7 @@ namespace IL
 			if ( !prefabs.ContainsKey( prefabName ) )
 				prefabs[prefabName] = ResMgr.Ins.Load<GameObject>( "Prefabs/Dialog", prefabName );
 			// Dialogs are parented under the UI manager root.
-			return Object.Instantiate( prefabs[prefabName], SelroVan.ASingleton<UIManager>.Ins.Root );
+			return Object.Instantiate( prefabs[prefabName], UIManager.Ins.Root );
 		}
 
 		/// <summary>

@@ -11,9 +11,9 @@ namespace IL {
             var content = GetChildComponent<Transform>("Panel/ListView/Viewport/Content");
             // Unlocked cards sort ahead of locked ones; OrderBy is stable, so each group keeps its
             // source order.
-            var pairs = ASingleton<GameManager>.Ins.UserData.AllUnlockAndLockCards.OrderBy(kv => kv.Value ? 0 : 1).ToList();
+            var pairs = GameManager.Ins.UserData.AllUnlockAndLockCards.OrderBy(kv => kv.Value ? 0 : 1).ToList();
             foreach (var kv in pairs) {
-                var card = ASingleton<GameManager>.Ins.CardLister.GetCard(kv.Key);
+                var card = GameManager.Ins.CardLister.GetCard(kv.Key);
                 if (kv.Value) ViewFactory.Create<Panel_Card>(content, card);
                 else ViewFactory.Create<Panel_LockedCard>(content, card);
             }

@@ -48,7 +48,7 @@ namespace IL {
             return this;
         }
 
-        public Dialog_CardInfo SetCard(string cardName) { return SetCard(ASingleton<GameManager>.Ins.CardLister.GetCard(cardName)); }
+        public Dialog_CardInfo SetCard(string cardName) { return SetCard(GameManager.Ins.CardLister.GetCard(cardName)); }
 
         /// <summary>
         /// The skip button is only made active here; without this call the task can only finish

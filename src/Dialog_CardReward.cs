@@ -25,7 +25,7 @@ namespace IL {
             ButtonOK.onClick.AddListener(async () => {
                 Destroy();
                 await CardAnimateLayer.Create().AddNewCard(selectedCardPanel.Card);
-                ASingleton<GameManager>.Ins.GameData.AllCards.Add(selectedCardPanel.Card);
+                GameManager.Ins.GameData.AllCards.Add(selectedCardPanel.Card);
                 result.SetResult(0);
             });
             GetChildComponent<Button>("Skip").onClick.AddListener(() => {

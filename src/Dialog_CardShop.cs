@@ -33,17 +33,17 @@ namespace IL
             // and matches CardList[i].
             var itemTemplate = cardListView.GetChild(0);
 
-            gameData = ASingleton<GameManager>.Ins.GameData;
+            gameData = GameManager.Ins.GameData;
             // An empty candidate list makes Random.Range(0, 0) return 0 and the index lookup
             // throw, so at least one card must qualify.
-            var candidateCards = ASingleton<GameManager>.Ins.UserData.UnlockedCards.Where(c=>!c.IsUpgradedCard && c.Frequency > 0 && !gameData.FirstCardNameSet.Contains(c.Name)).ToList();
+            var candidateCards = GameManager.Ins.UserData.UnlockedCards.Where(c=>!c.IsUpgradedCard && c.Frequency > 0 && !gameData.FirstCardNameSet.Contains(c.Name)).ToList();
             // The int overload excludes the upper bound, so the shop shows 3 to 6 cards; the same
             // card may be drawn more than once.
             var target = UnityEngine.Random.Range(3, 7);
             for (var i = 0; i < target; i++) {
                 var cardName = candidateCards[UnityEngine.Random.Range(0, candidateCards.Count)].Name;
                 cardName = GameUtils.OnObtainCard(cardName);
-                var card = ASingleton<GameManager>.Ins.CardLister.GetCopiedCard(cardName);
+                var card = GameManager.Ins.CardLister.GetCopiedCard(cardName);
                 var item = GameObject.Instantiate(itemTemplate, cardListView);
                 
                 new Panel_Card().SetGameObject(item.Find("Card").gameObject, card);
@@ -92,8 +92,8 @@ namespace IL
         }
 
         async void WatchAd(Card card) {
-            if (ASingleton<Ad>.Ins.CanShowAd()) {
-                await ASingleton<Ad>.Ins.ShowAd();
+            if (Ad.Ins.CanShowAd()) {
+                await Ad.Ins.ShowAd();
                 GetCard(card);
             }
             else {

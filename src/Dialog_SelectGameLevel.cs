@@ -18,7 +18,7 @@ namespace IL {
         protected override void OnInit() {
             ListView = GetChildComponent<Transform>("Panel/Scroll View/Viewport/Content");
             var template = ListView.GetChild(0);
-            userData = ASingleton<GameManager>.Ins.UserData;
+            userData = GameManager.Ins.UserData;
             UnlockGameLevel = userData.UnlockGameLevel;
 
             // Levels 1 to 10 are fixed; item i sits at child i because child 0 is the template,
@@ -66,7 +66,7 @@ namespace IL {
         {
             // Stored before closing so doneAction sees the new selection.
             userData.SelectedGameLevel = level;
-            ASingleton<GameManager>.Ins.SaveUserData();
+            GameManager.Ins.SaveUserData();
             Close();
             doneAction?.Invoke();
         }

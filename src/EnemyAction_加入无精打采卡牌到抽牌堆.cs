@@ -31,7 +31,7 @@ namespace IL
             for (int i = 0; i < count; i++)
             {
                 // Each card is a fresh copy so the copies never share data.
-                await CurBattle.CardManager.AddCardToDrawCardPile(ASingleton<GameManager>.Ins.CardLister.GetCopiedCard("无精打采"));
+                await CurBattle.CardManager.AddCardToDrawCardPile(GameManager.Ins.CardLister.GetCopiedCard("无精打采"));
             }
         }
 

@@ -29,7 +29,7 @@ namespace IL
             // Cards are added one at a time, each awaited before the next.
             for (int i = 0; i < count; i++)
             {
-                await CurBattle.CardManager.AddCardToDrawCardPile(ASingleton<GameManager>.Ins.CardLister.GetCopiedCard("略有疲惫"));
+                await CurBattle.CardManager.AddCardToDrawCardPile(GameManager.Ins.CardLister.GetCopiedCard("略有疲惫"));
             }
         }
     }

@@ -29,7 +29,7 @@ namespace IL
             for (int i = 0; i < count; i++)
             {
                 //一个CardData Instance的数据不能被多个Card所引用，否则修改Card数据时，会导致相同Data所引用的所有Card都进行修改。
-                await CurBattle.CardManager.AddCardToDrawCardPile(ASingleton<GameManager>.Ins.CardLister.GetCopiedCard("精疲力竭"));
+                await CurBattle.CardManager.AddCardToDrawCardPile(GameManager.Ins.CardLister.GetCopiedCard("精疲力竭"));
             }
         }
     }

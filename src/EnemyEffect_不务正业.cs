@@ -27,7 +27,7 @@ namespace IL
             if (card.Category != CardCategory.学习)
             {
                 await NotifyApplying();
-                await battle.CardManager.AddCardToDrawCardPile(ASingleton<GameManager>.Ins.CardLister.GetCopiedCard("略有疲惫"));
+                await battle.CardManager.AddCardToDrawCardPile(GameManager.Ins.CardLister.GetCopiedCard("略有疲惫"));
             }
         }
     }

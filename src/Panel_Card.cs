@@ -155,7 +155,7 @@ namespace IL
         /// </summary>
         public void ShowUpgradeInfo()
         {
-            ShowCard = SelroVan.ASingleton<GameManager>.Ins.CardLister.GetUpgradedCard(Card.Name);
+            ShowCard = GameManager.Ins.CardLister.GetUpgradedCard(Card.Name);
             UpdateView();
         }
 

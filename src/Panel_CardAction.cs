@@ -35,7 +35,7 @@ namespace IL
         }
         private void OnPickUp()
         {
-            SelroVan.ASingleton<Sound>.Ins.PlaySound(SoundType.PickCard);
+            Sound.Ins.PlaySound(SoundType.PickCard);
             ShowingCards.TryPickCard(PanelCard.Card);
             // Set on pickup and cleared while a drag ends, so a put-down during a play attempt
             // does not return the card to the hand.
@@ -77,7 +77,7 @@ namespace IL
             if (PanelCard.GlowMode == Panel_Card.OuterGlowMode.Big && !HasPlayedCanUseSound)
             {
                 HasPlayedCanUseSound = true;
-                SelroVan.ASingleton<Sound>.Ins.PlaySound(PanelCard.Card.Category == CardCategory.学习 ? SoundType.FindCardTarget : SoundType.WillUseCard);
+                Sound.Ins.PlaySound(PanelCard.Card.Category == CardCategory.学习 ? SoundType.FindCardTarget : SoundType.WillUseCard);
             }
             else if (PanelCard.GlowMode != Panel_Card.OuterGlowMode.Big)
             {

@@ -14,7 +14,7 @@ namespace IL
 
         public static void Create(Vector2 position, int num)
         {
-            ASingleton<UIManager>.Ins.Open<Tip_AddProgress>(num).DoAnimation(position);
+            UIManager.Ins.Open<Tip_AddProgress>(num).DoAnimation(position);
         }
 
         protected override void OnData(object data)

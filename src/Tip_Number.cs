@@ -12,7 +12,7 @@ namespace IL
     {
         public static void Create(Vector2 position, string num)
         {
-            ASingleton<UIManager>.Ins.Open<Tip_Number>(num).DoAnimation(position);
+            UIManager.Ins.Open<Tip_Number>(num).DoAnimation(position);
         }
 
         protected override void OnData(object data)

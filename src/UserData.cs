@@ -26,7 +26,7 @@ namespace IL
         {
             // One achievement object per listed name; a name without a matching class is logged
             // and skipped.
-            foreach (var achievementName in ASingleton<GameManager>.Ins.AchievementLister.TypeName2Name.Keys)
+            foreach (var achievementName in GameManager.Ins.AchievementLister.TypeName2Name.Keys)
             {
                 var type = Type.GetType("IL.Achievement_" + achievementName);
                 if (type is null)
@@ -39,7 +39,7 @@ namespace IL
                 }
             }
 
-            foreach (var card in ASingleton<GameManager>.Ins.CardLister.AllCards)
+            foreach (var card in GameManager.Ins.CardLister.AllCards)
             {
                 // Only base cards hold an unlock flag; upgraded cards take theirs from their
                 // original card.
@@ -47,7 +47,7 @@ namespace IL
                 {
                     continue;
                 }
-                AllUnlockAndLockCards[card.Name] = ASingleton<GameManager>.Ins.InitUnlockedCards.Contains(card.Name);
+                AllUnlockAndLockCards[card.Name] = GameManager.Ins.InitUnlockedCards.Contains(card.Name);
             }
             UpdateUnlockedCards();
         }
@@ -55,11 +55,11 @@ namespace IL
         private void UpdateUnlockedCards()
         {
             UnlockedCards.Clear();
-            foreach (var card in ASingleton<GameManager>.Ins.CardLister.AllCards)
+            foreach (var card in GameManager.Ins.CardLister.AllCards)
             {
                 // An upgraded card follows its original's flag, so unlocking a base card also
                 // unlocks its upgrades.
-                var cardName = ASingleton<GameManager>.Ins.CardLister.GetOriginalCard(card.Name).Name;
+                var cardName = GameManager.Ins.CardLister.GetOriginalCard(card.Name).Name;
                 if (AllUnlockAndLockCards.TryGetValue(cardName, out var flag))
                 {
                     if (flag)
@@ -76,7 +76,7 @@ namespace IL
 
         private void SaveData()
         {
-            ASingleton<GameManager>.Ins.SaveUserData();
+            GameManager.Ins.SaveUserData();
         }
 
         public bool TryUnlockGameLevel()
@@ -124,7 +124,7 @@ namespace IL
             {
                 var index = UnityEngine.Random.Range(0, lockedCards.Count);
                 var name = lockedCards[index];
-                unlockedCards.Add(ASingleton<GameManager>.Ins.CardLister.GetCopiedCard(name));
+                unlockedCards.Add(GameManager.Ins.CardLister.GetCopiedCard(name));
                 AllUnlockAndLockCards[name] = true;
                 lockedCards.RemoveAt(index);
             }
@@ -201,7 +201,7 @@ namespace IL
     {
         public static UnityEngine.Vector2 UIPosFromPointerPosition(UnityEngine.Vector2 pos)
         {
-            return pos / ASingleton<GameManager>.Ins.CanvasScaleFactor;
+            return pos / GameManager.Ins.CanvasScaleFactor;
         }
 
         public static string Signed(int num)

@@ -36,7 +36,7 @@ namespace IL
 
         protected override void OnInit()
         {
-            battle = SelroVan.ASingleton<GameManager>.Instance.Battle;
+            battle = GameManager.Instance.Battle;
             
             ShowingCards = CreateViewChild<PanelBattle_ShowingCards>("ShowingCards", battle);
 
@@ -116,12 +116,12 @@ namespace IL
                     battle.PanelBattle.ShowAddPatienceTip(-10);
                     // Saves right after the penalty and then checks for a win or loss, because the
                     // lowered patience can end the game.
-                    ASingleton<GameManager>.Instance.SaveGameData();
+                    GameManager.Instance.SaveGameData();
                     await battle.CheckGameWinOrLose();
                 }
                 else
                 {
-                    await ASingleton<Ad>.Instance.ShowAd();
+                    await Ad.Instance.ShowAd();
                 }
             }
         }
