@@ -74,9 +74,9 @@ namespace IL
 
         /// <summary>
         /// Only the first call saves the old maximum, so after several calls BattleEnd restores the
-        /// value from before the first one. num is added as given.
+        /// value from before the first one. amount is added as given.
         /// </summary>
-        public void TempReducePatienceMax(int num)
+        public void TempReducePatienceMax(int amount)
         {
             if (!IsReducePatienceMax)
             {
@@ -84,7 +84,7 @@ namespace IL
                 OldPatienceMax = GameData.PatienceMax;
             }
 
-            GameData.AddPatienceMax(num);
+            GameData.AddPatienceMax(amount);
         }
 
         public async Task<bool> TryPlayCard(Card card, bool isHandCard)

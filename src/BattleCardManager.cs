@@ -137,8 +137,8 @@ namespace IL
         {
             if (FoldCards.Contains(card))
             {
-                // 12 is the hand limit, used in every path that adds cards by drawing.
-                if (HandCards.Count >= 12)
+                // The hand limit is checked in every path that adds cards by drawing.
+                if (HandCards.Count >= GameData.HandCardCountLimit)
                 {
                     Tip.Create($"手牌已满");
                     return;
@@ -153,7 +153,7 @@ namespace IL
         {
             for (int i = 0; i < cardCount; ++i)
             {
-                if (HandCards.Count >= 12)
+                if (HandCards.Count >= GameData.HandCardCountLimit)
                 {
                     Tip.Create($"手牌已满");
                     break;
@@ -164,7 +164,7 @@ namespace IL
 
         public async Task DrawOneCard()
         {
-            if (HandCards.Count >= 12)
+            if (HandCards.Count >= GameData.HandCardCountLimit)
             {
                 Tip.Create($"手牌已满");
                 return;
@@ -242,10 +242,10 @@ namespace IL
                 return (false, "该回合不能打出学习牌");
             }
 
-            Effect_次数限定 e2 = battle.EffectManager.GetEffect<Effect_次数限定>();
-            if (e2 != null && !e2.CanPlayCard())
+            Effect_次数限定 playLimitEffect = battle.EffectManager.GetEffect<Effect_次数限定>();
+            if (playLimitEffect != null && !playLimitEffect.CanPlayCard())
             {
-                return (false, e2.GetTipDesc());
+                return (false, playLimitEffect.GetTipDesc());
             }
 
             foreach (var fn in card.Functions)

@@ -79,8 +79,8 @@ namespace IL {
 			T effect = Activator.CreateInstance(typeof(T), battle) as T;
 
 			if (effect.EffectType != EffectType.Good) {
-				bool b = await TryStopBadEffect();
-				if (b) {
+				bool blocked = await TryStopBadEffect();
+				if (blocked) {
 					return;
 				}
 			}
@@ -167,8 +167,8 @@ namespace IL {
 		}
 
 		private async Task NotifyEffectEvent(ListItemEventType eventType, Effect effect) {
-			foreach (var c in OnEffectChangedListeners) {
-				await c(eventType, effect);
+			foreach (var listener in OnEffectChangedListeners) {
+				await listener(eventType, effect);
 			}
 		}
 
@@ -248,9 +248,9 @@ namespace IL {
 		/// </summary>
 		public async Task<int> OnPatienceDown(int downNum) {
 			foreach (Effect e in Effects.ToList()) {
-				var (b, num) = await e.OnPatienceDown(downNum);
-				if (b) {
-					return num;
+				var (handled, finalNum) = await e.OnPatienceDown(downNum);
+				if (handled) {
+					return finalNum;
 				}
 			}
 

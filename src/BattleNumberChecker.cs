@@ -25,33 +25,33 @@ namespace IL {
 			}
 
 			BattleEffectManager effectManager = this.battle.EffectManager;
-			float f = originalProgress;
+			float progress = originalProgress;
 			// 悟性
-			int num = effectManager.GetEffect<Effect_悟性>()?.CountNum ?? 0;
+			int perception = effectManager.GetEffect<Effect_悟性>()?.CountNum ?? 0;
 			// Each 悟性 point adds 1, or `times` when the card doubles by perception.
-			f += num * (card.GetFunction<CardFn_DoubleProgressByPerception>()?.times ?? 1);
+			progress += perception * (card.GetFunction<CardFn_DoubleProgressByPerception>()?.times ?? 1);
 
 			// 累计加进度
-			foreach (IAffectProgress item in card.Functions.OfType<IAffectProgress>()) {
-				f += item.GetAffectedProgress();
+			foreach (IAffectProgress affector in card.Functions.OfType<IAffectProgress>()) {
+				progress += affector.GetAffectedProgress();
 			}
 
-			f = Math.Max(0f, f);
+			progress = Math.Max(0f, progress);
 
 			// 厌恶学习
-			f *= effectManager.GetEffect<Effect_厌恶学习>() != null ? 0.75f : 1f;
+			progress *= effectManager.GetEffect<Effect_厌恶学习>() != null ? 0.75f : 1f;
 			// 快速学习
-			f *= effectManager.GetEffect<Effect_快速学习>() != null ? 1.5f : 1f;
+			progress *= effectManager.GetEffect<Effect_快速学习>() != null ? 1.5f : 1f;
 
 			// 技艺 - 突然爆发(有效)
-			f *= (battle.TechnicsManager.GetTechnics<Technics_突然爆发>()?.isValid ?? false) ? 2 : 1;
+			progress *= (battle.TechnicsManager.GetTechnics<Technics_突然爆发>()?.isValid ?? false) ? 2 : 1;
 
 			// 半生不熟
-			f *= card.TargetEnemy?.GetEnemyEffect<EnemyEffect_半生不熟>()?.GetAdditionPercent() ?? 1f;
+			progress *= card.TargetEnemy?.GetEnemyEffect<EnemyEffect_半生不熟>()?.GetAdditionPercent() ?? 1f;
 			// 忘得快
-			f *= card.TargetEnemy?.GetEnemyEffect<EnemyEffect_忘得快>()?.GetAdditionPercent() ?? 1f;
+			progress *= card.TargetEnemy?.GetEnemyEffect<EnemyEffect_忘得快>()?.GetAdditionPercent() ?? 1f;
 			// The cast truncates toward zero.
-			int result = (int)f;
+			int result = (int)progress;
 
 			// 见好就收
 			EnemyEffect_见好就收 effect = card.TargetEnemy?.GetEnemyEffect<EnemyEffect_见好就收>();
@@ -68,17 +68,17 @@ namespace IL {
 			return this.ConvertToColorString(originalProgress, progress, needSign);
 		}
 
-		public int CheckAddTempPatience(Card card, int num) {
+		public int CheckAddTempPatience(Card card, int amount) {
 			BattleEffectManager effectManager = this.battle.EffectManager;
 			var effect_细心 = effectManager.GetEffect<Effect_细心>();
-			float baseNum = num + (effect_细心?.CountNum ?? 0);
-			baseNum *= effectManager.GetEffect<Effect_异常烦躁>() != null ? 0.75f : 1f;
-			return (int)baseNum;
+			float tempPatience = amount + (effect_细心?.CountNum ?? 0);
+			tempPatience *= effectManager.GetEffect<Effect_异常烦躁>() != null ? 0.75f : 1f;
+			return (int)tempPatience;
 		}
 
-		public string CheckAddTempPatienceAndConvertToString(Card card, int num, bool needSign = true) {
-			int tp = this.CheckAddTempPatience(card, num);
-			return this.ConvertToColorString(num, tp, needSign);
+		public string CheckAddTempPatienceAndConvertToString(Card card, int amount, bool needSign = true) {
+			int tempPatience = this.CheckAddTempPatience(card, amount);
+			return this.ConvertToColorString(amount, tempPatience, needSign);
 		}
 
 
@@ -101,31 +101,31 @@ namespace IL {
 		/// <summary>
 		/// The 缺乏耐心 count is added after all the multipliers, so the multipliers never scale it.
 		/// </summary>
-		public int CheckMinusPatience(Enemy enemy, int num) {
-			float b = num
+		public int CheckMinusPatience(Enemy enemy, int amount) {
+			float patienceLoss = amount
 			          * (enemy.GetEnemyEffect<EnemyEffect_越学越烦>()?.GetAddition() ?? 1f)
 			          * (battle.EffectManager.GetEffect<Effect_心烦意乱>() != null ? 1.5f : 1f)
 			          * (battle.EffectManager.GetEffect<Effect_不厌其烦>() != null ? 0.75f : 1f)
 			          + (enemy.GetEnemyEffect<EnemyEffect_缺乏耐心>()?.CountNum ?? 0);
-			return (int)b;
+			return (int)patienceLoss;
 		}
 
 		/// <summary>
 		/// For patience loss a lower value is shown green, so the colours run the other way from
 		/// progress.
 		/// </summary>
-		public string CheckMinusPatienceAndConvertToString(Enemy enemy, int num) {
-			int num2 = this.CheckMinusPatience(enemy, num);
-			string text = num2.ToString();
-			if (num2 != num) {
-				if (num2 <= num) {
-					return Utils.GreenText(text);
+		public string CheckMinusPatienceAndConvertToString(Enemy enemy, int amount) {
+			int patienceLoss = this.CheckMinusPatience(enemy, amount);
+			string lossText = patienceLoss.ToString();
+			if (patienceLoss != amount) {
+				if (patienceLoss <= amount) {
+					return Utils.GreenText(lossText);
 				}
 
-				return Utils.RedText(text);
+				return Utils.RedText(lossText);
 			}
 
-			return text;
+			return lossText;
 		}
 	}
 }

@@ -131,8 +131,8 @@ namespace IL {
 				downNum = await this.battle.EffectManager.OnPatienceDown(downNum);
 
 				if (downNum > 0) {
-					int num2 = await this.battle.TechnicsManager.OnPatienceDown(downNum);
-					addNum = -num2;
+					int finalDownNum = await this.battle.TechnicsManager.OnPatienceDown(downNum);
+					addNum = -finalDownNum;
 
 					if (addNum != 0) {
 						this.battle.GameData.AddPatience(addNum);

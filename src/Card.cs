@@ -59,10 +59,10 @@ namespace IL {
 			data["ConsumeAllEnergy"] = ConsumeAllEnergy;
 			data["Functions"] = LitJson.JsonData.NewArray();
 			foreach (CardFunction f in this.Functions) {
-				LitJson.JsonData d = new LitJson.JsonData();
-				d["$Type"] = f.GetType().FullName;
-				f.Save(d);
-				data["Functions"].Add(d);
+				LitJson.JsonData fnData = new LitJson.JsonData();
+				fnData["$Type"] = f.GetType().FullName;
+				f.Save(fnData);
+				data["Functions"].Add(fnData);
 			}
 
 			data["CardCategory"] = Category.ToString();
@@ -76,12 +76,12 @@ namespace IL {
 			NeedEnergy = (int)data["NeedEnergy"];
 			ConsumeAllEnergy = (bool)data["ConsumeAllEnergy"];
 			Functions = new List<CardFunction>();
-			foreach (LitJson.JsonData item in data["Functions"]) {
+			foreach (LitJson.JsonData fnData in data["Functions"]) {
 				// The loaded functions have no CurBattle until CurBattle is set on the card.
-				CardFunction d = System.Activator.CreateInstance(System.Type.GetType((string)item["$Type"])) as CardFunction;
-				d.Load(item);
-				d.Card = this;
-				Functions.Add(d);
+				CardFunction fn = System.Activator.CreateInstance(System.Type.GetType((string)fnData["$Type"])) as CardFunction;
+				fn.Load(fnData);
+				fn.Card = this;
+				Functions.Add(fn);
 			}
 
 			this.Category = (CardCategory)System.Enum.Parse(typeof(CardCategory), (string)data["CardCategory"]);
@@ -105,24 +105,24 @@ namespace IL {
 		/// functions.
 		/// </summary>
 		public Card Clone() {
-			Card newItem = new();
-			newItem.Name = this.Name;
-			newItem.NeedEnergy = this.NeedEnergy;
-			newItem.ConsumeAllEnergy = this.ConsumeAllEnergy;
-			newItem.NeedEnergyHasChanged = this.NeedEnergyHasChanged;
-			newItem.IsUpgradedCard = this.IsUpgradedCard;
-			newItem.Frequency = this.Frequency;
-			newItem.Functions = new List<CardFunction>();
-			newItem.Category = this.Category;
-			newItem.TargetEnemy = this.TargetEnemy;
+			Card copy = new();
+			copy.Name = this.Name;
+			copy.NeedEnergy = this.NeedEnergy;
+			copy.ConsumeAllEnergy = this.ConsumeAllEnergy;
+			copy.NeedEnergyHasChanged = this.NeedEnergyHasChanged;
+			copy.IsUpgradedCard = this.IsUpgradedCard;
+			copy.Frequency = this.Frequency;
+			copy.Functions = new List<CardFunction>();
+			copy.Category = this.Category;
+			copy.TargetEnemy = this.TargetEnemy;
 
 			foreach (CardFunction f in this.Functions) {
-				newItem.AddFunction(f.Clone());
+				copy.AddFunction(f.Clone());
 			}
 
-			newItem.CurBattle = this.battle;
+			copy.CurBattle = this.battle;
 
-			return newItem;
+			return copy;
 		}
 
 		public async Task OnThrow() {

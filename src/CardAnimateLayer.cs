@@ -79,10 +79,10 @@ namespace IL
 
         public async Task RemoveCard(Card card)
         {
-            Panel_Card c = CreatePanelCard(card);
+            Panel_Card cardView = CreatePanelCard(card);
             // The dissolve is awaited before the card and the layer are destroyed.
-            await c.Dissolve();
-            c.Destroy();
+            await cardView.Dissolve();
+            cardView.Destroy();
             Destroy();
         }
     }

@@ -22,11 +22,11 @@ namespace IL
 
     public override async Task Apply()
     {
-      // Local add shadows the field; this.add is the reflected base.
-      int add = CurBattle.NumberChecker.CheckAddTempPatience(Card, this.add) * CurBattle.CardManager.CurEnergy;
+      // add is the reflected base, adjusted and then multiplied by the current energy.
+      int totalAdd = CurBattle.NumberChecker.CheckAddTempPatience(Card, add) * CurBattle.CardManager.CurEnergy;
       // Energy is cleared before awaiting, so it is already 0 while the patience gain resolves.
       CurBattle.CardManager.CurEnergy = 0;
-      await CurBattle.NumberManager.AddTempPatience(add);
+      await CurBattle.NumberManager.AddTempPatience(totalAdd);
     }
   }
 }

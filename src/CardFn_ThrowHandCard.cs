@@ -16,14 +16,14 @@ namespace IL
 
     public override async Task Apply()
     {
-      int num = System.Math.Min(count, CurBattle.CardManager.HandCards.Count);
+      int throwCount = System.Math.Min(count, CurBattle.CardManager.HandCards.Count);
       
       // Stops early with an empty hand or a count of 0 or less.
-      if (num <= 0) return;
+      if (throwCount <= 0) return;
 
       BattleCardManager mgr = CurBattle.CardManager;
       
-      foreach (Card card in await mgr.ChooseCards(GetDesc(), CurBattle.CardManager.HandCards, num))
+      foreach (Card card in await mgr.ChooseCards(GetDesc(), CurBattle.CardManager.HandCards, throwCount))
       {
         await mgr.ThrowCard(card);
       }

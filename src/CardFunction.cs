@@ -117,15 +117,12 @@ namespace IL {
 				throw new System.Exception("Cannot find CardFunction with the name: " + name);
 			}
 
-			var res = Activator.CreateInstance(type) as CardFunction;
-			if (res == null) {
+			var fn = Activator.CreateInstance(type) as CardFunction;
+			if (fn == null) {
 				throw new System.Exception("Cannot Create CardFunction with the name: " + name);
 			}
 
-			foreach (var item in paramData) {
-				var fieldName = item.Item1;
-				var fieldValueStr = item.Item2;
-
+			foreach (var (fieldName, fieldValueStr) in paramData) {
 				var field = type.GetField(fieldName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
 				if (field == null) {
 					throw new System.Exception("Cannot find the Field in CardFn_" + name + ": " + fieldName);
@@ -133,20 +130,20 @@ namespace IL {
 
 				var fieldType = field.FieldType;
 				if (fieldType == typeof(int)) {
-					field.SetValue(res, int.Parse(fieldValueStr));
+					field.SetValue(fn, int.Parse(fieldValueStr));
 				}
 				else if (fieldType == typeof(float)) {
-					field.SetValue(res, float.Parse(fieldValueStr, CultureInfo.InvariantCulture));
+					field.SetValue(fn, float.Parse(fieldValueStr, CultureInfo.InvariantCulture));
 				}
 				else if (fieldType == typeof(string)) {
-					field.SetValue(res, fieldValueStr.Trim());
+					field.SetValue(fn, fieldValueStr.Trim());
 				}
 				else {
 					throw new System.Exception("the field Type " + fieldType.Name + " in CardFn_" + name + " is not supported.");
 				}
 			}
 
-			return res;
+			return fn;
 		}
 	}
 }

@@ -68,20 +68,20 @@ namespace IL
         /// </summary>
         public Card ObtainRandomCard()
         {
-            var cs = GameManager.Ins.UserData.UnlockedCards.Where(c => !c.IsUpgradedCard && c.Frequency > 0)
+            var candidates = GameManager.Ins.UserData.UnlockedCards.Where(c => !c.IsUpgradedCard && c.Frequency > 0)
                 .ToList();
 
             // The chosen name passes through GameUtils.OnObtainCard before cloning, so the
             // returned card may differ from the drawn one.
-            return GetCopiedCard(GameUtils.OnObtainCard(cs[UnityEngine.Random.Range(0, cs.Count)].Name));
+            return GetCopiedCard(GameUtils.OnObtainCard(candidates[UnityEngine.Random.Range(0, candidates.Count)].Name));
         }
 
         public Card ObtainRandomCard(CardCategory category)
         {
-            var cs = GameManager.Ins.UserData.UnlockedCards.Where(c => !c.IsUpgradedCard && c.Frequency > 0 && c.Category==category)
+            var candidates = GameManager.Ins.UserData.UnlockedCards.Where(c => !c.IsUpgradedCard && c.Frequency > 0 && c.Category==category)
                 .ToList();
 
-            return GetCopiedCard(GameUtils.OnObtainCard(cs[UnityEngine.Random.Range(0, cs.Count)].Name));
+            return GetCopiedCard(GameUtils.OnObtainCard(candidates[UnityEngine.Random.Range(0, candidates.Count)].Name));
         }
 
         /// <summary>
@@ -126,20 +126,20 @@ namespace IL
 
             Utils.Shuffle(fullCards);
 
-            List<string> outputs = new List<string>();
+            List<string> pickedNames = new List<string>();
             // Needs at least three distinct cards in the pool, or the third pick indexes an empty
             // list.
             for (int i = 0; i < 3; i++)
             {
                 Card card = fullCards[UnityEngine.Random.Range(0, fullCards.Count)];
-                outputs.Add(card.Name);
-                // Removes every copy of the picked card so the three outputs never repeat.
+                pickedNames.Add(card.Name);
+                // Removes every copy of the picked card so the three picks never repeat.
                 while (fullCards.Remove(card))
                 {
                 }
             }
 
-            return outputs.Select(n => GetCopiedCard(GameUtils.OnObtainCard(n))).ToList();
+            return pickedNames.Select(n => GetCopiedCard(GameUtils.OnObtainCard(n))).ToList();
         }
     }
 }
