@@ -56,11 +56,11 @@ namespace IL
                 card.ConsumeAllEnergy = true;
             }
 
-            foreach (var funSegment in row[1].Split('|').Where(s => !string.IsNullOrEmpty(s)))
+            foreach (var funcSegment in row[1].Split('|').Where(s => !string.IsNullOrEmpty(s)))
             {
                 // The limit of 2 keeps any further ':' inside the parameter text. A segment with
                 // no ':' gets an empty parameter list.
-                var funcInfo = funSegment.Split(new[] { ':' }, 2);
+                var funcInfo = funcSegment.Split(new[] { ':' }, 2);
 
                 var pairs = funcInfo.Length > 1 ? funcInfo[1].Split(';').Select(s => {
                     var kv = s.Split('=');
@@ -115,32 +115,32 @@ namespace IL
             rows = data.Data[2];
             for (var i = 0; i < rows.Count; i++)
             {
-                var cell = rows[i];
-                if (cell.Count == 0 || cell[0] == "") continue;
+                var row = rows[i];
+                if (row.Count == 0 || row[0] == "") continue;
                 // A later row with the same key replaces the earlier text. A row with only one
                 // cell throws.
-                GameManager.Ins.EffectDescLister.EffectDesc[cell[0]] = cell[1];
+                GameManager.Ins.EffectDescLister.EffectDesc[row[0]] = row[1];
             }
 
             rows = data.Data[3];
             for (var i = 0; i < rows.Count; i++)
             {
-                var cell = rows[i];
-                if (cell.Count > 0 && cell[0] != "")
+                var row = rows[i];
+                if (row.Count > 0 && row[0] != "")
                 {
                     // Duplicate names are added again, so a card listed twice starts in the hand
                     // twice.
-                    GameManager.Ins.StartHandCards.Add(cell[0]);
+                    GameManager.Ins.StartHandCards.Add(row[0]);
                 }
             }
 
             rows = data.Data[4];
             for (var i = 0; i < rows.Count; i++)
             {
-                var cell = rows[i];
-                if (cell.Count > 0 && cell[0] != "")
+                var row = rows[i];
+                if (row.Count > 0 && row[0] != "")
                 {
-                    GameManager.Ins.InitUnlockedCards.Add(cell[0]);
+                    GameManager.Ins.InitUnlockedCards.Add(row[0]);
                 }
             }
         }
@@ -163,7 +163,7 @@ namespace IL
                     throw new Exception("Cannot Parse " + def.Name + ".ProgressMax: " + def.ProgressMax);
 
                 def.EnemyActionConfigs = new List<(string, List<(string, string)>)>();
-                def.EnemyEffectNames = new List<(string, List<(string, string)>)>();
+                def.EnemyEffectConfigs = new List<(string, List<(string, string)>)>();
 
                 foreach (var enemyActionConfig in row[2].Split('\n').Where(s => !string.IsNullOrEmpty(s)))
                 {
@@ -188,18 +188,18 @@ namespace IL
 
                 foreach (var effectConfig in row[3].Split('\n').Where(s => !string.IsNullOrEmpty(s)))
                 {
-                    var actionSegment = effectConfig.Split(new[] { ':' }, 2);
-                    var effectName = actionSegment[0].Trim();
+                    var effectSegment = effectConfig.Split(new[] { ':' }, 2);
+                    var effectName = effectSegment[0].Trim();
                     // Each effect name must match a class named EnemyEffect_<name> in the IL
                     // namespace, or loading stops with an exception.
                     if (Type.GetType("IL.EnemyEffect_" + effectName) == null) throw new Exception("Cannot find the Type EnemyEffect_" + effectName);
-                    var pairs = actionSegment.Length > 1 ? actionSegment[1].Split(',').Select(s => {
+                    var pairs = effectSegment.Length > 1 ? effectSegment[1].Split(',').Select(s => {
                         var keyValue = s.Split('=');
                         if (keyValue.Length < 2)
                             throw new Exception("Cannot Parse " + def.Name + " " + effectName + ": " + s);
                         return (keyValue[0].Trim(), keyValue[1].Trim());
                     }).ToList() : new List<(string, string)>();
-                    def.EnemyEffectNames.Add((effectName, pairs));
+                    def.EnemyEffectConfigs.Add((effectName, pairs));
                 }
 
                 GameManager.Ins.EnemyDefLister.AddEnemyDef(def);
@@ -211,12 +211,12 @@ namespace IL
                 var row = rows[i];
                 if (row.Count == 0 || row[0] == "") continue;
 
-                var innerRows = new List<string>();
+                var enemyNames = new List<string>();
                 // Empty cells are skipped, so gaps between enemy names in a row do not produce
                 // empty entries.
                 for (var j = 1; j < row.Count; j++)
                 {
-                    if (row[j] != "") innerRows.Add(row[j]);
+                    if (row[j] != "") enemyNames.Add(row[j]);
                 }
 
                 var def = new ChallengeDef();
@@ -236,7 +236,7 @@ namespace IL
                     def.Level = int.Parse(name);
                 }
 
-                def.EnemyNames = innerRows;
+                def.EnemyNames = enemyNames;
                 GameManager.Ins.ChallengeLister.AddChallengeDef(def);
             }
         }
@@ -268,14 +268,14 @@ namespace IL
             var rows = data.Data[0];
             for (var i = 1; i < rows.Count; i++)
             {
-                var cell = rows[i];
-                if (cell.Count == 0 || cell[0] == "") continue;
-                var name = cell[0];
+                var row = rows[i];
+                if (row.Count == 0 || row[0] == "") continue;
+                var name = row[0];
                 var def = new TechnicsDef()
                 {
                     Name = name,
-                    Desc = cell[1],
-                    Frequency = Int32.Parse(cell[2]),
+                    Desc = row[1],
+                    Frequency = Int32.Parse(row[2]),
                 };
                 GameManager.Ins.TechnicsDefLister.AddTechnicsDef(def);
             }
@@ -283,9 +283,9 @@ namespace IL
             rows = data.Data[1];
             for (var i = 0; i < rows.Count; i++)
             {
-                var cell = rows[i];
-                if (cell.Count == 0 || cell[0] == "") continue;
-                var name = cell[0];
+                var row = rows[i];
+                if (row.Count == 0 || row[0] == "") continue;
+                var name = row[0];
                 GameManager.Ins.TechnicsDefLister.InitTechnicses.Add(name);
             }
         }
@@ -295,14 +295,14 @@ namespace IL
             var rows = data.Data[0];
             for (var i = 1; i < rows.Count; i++)
             {
-                var cell = rows[i];
-                if (cell.Count == 0 || cell[0] == "")
+                var row = rows[i];
+                if (row.Count == 0 || row[0] == "")
                 {
                     continue;
                 }
 
-                var name = cell[0];
-                var desc = cell[1];
+                var name = row[0];
+                var desc = row[1];
                 GameManager.Ins.AchievementLister.Achievements[name] = desc;
 
                 var index = 0;

@@ -64,19 +64,19 @@ namespace IL
 			turn = 0;
 			// ProgressMax is an expression in which "level" is replaced by the difficulty number;
 			// if it fails to evaluate, the max stays 0 and Succeed can never be true.
-			int progressMax;
-			if (ExpressionEvaluator.Evaluate(EnemyDef.ProgressMax.Replace("level", battle.GameData.DifficultLevel.ToString()), out progressMax))
+			int evaluatedMax;
+			if (ExpressionEvaluator.Evaluate(EnemyDef.ProgressMax.Replace("level", battle.GameData.DifficultLevel.ToString()), out evaluatedMax))
 			{
-				ProgressMax = progressMax;
+				ProgressMax = evaluatedMax;
 			}
 
 			EnemyEffects = new List<EnemyEffect>();
 			EnemyActions = new List<EnemyAction>();
 			// Each configured action is built by name, and its parameters are resolved against the
 			// difficulty level.
-			foreach (var (actionName, paramNames) in enemyDef.EnemyActionConfigs)
+			foreach (var (actionName, paramData) in enemyDef.EnemyActionConfigs)
 			{
-				var action = EnemyAction.Create(actionName, paramNames, battle.GameData.DifficultLevel);
+				var action = EnemyAction.Create(actionName, paramData, battle.GameData.DifficultLevel);
 				action.CurBattle = battle;
 				action.CurEnemy = this;
 				EnemyActions.Add(action);
@@ -126,17 +126,17 @@ namespace IL
 		/// </summary>
 		protected virtual EnemyAction SwitchToNextAction()
 		{
-			int num = turn % EnemyActions.Count;
+			int actionIndex = turn % EnemyActions.Count;
 			if (turn >= EnemyActions.Count)
 			{
-				while (!EnemyActions[num].isLoop)
+				while (!EnemyActions[actionIndex].isLoop)
 				{
 					turn++;
-					num = turn % EnemyActions.Count;
+					actionIndex = turn % EnemyActions.Count;
 				}
 			}
 
-			return EnemyActions[num];
+			return EnemyActions[actionIndex];
 		}
 
 		public bool CanRemoveAfterSucceed()
@@ -157,14 +157,14 @@ namespace IL
 
 			// Clamped to the range 0 to ProgressMax; changedNum is the real change after clamping,
 			// so effects see 0 when progress is already full.
-			int num = Math.Max(Math.Min(ProgressMax, CurProgress + addNum), 0);
-			int changedNum = num - CurProgress;
-			CurProgress = num;
+			int newProgress = Math.Max(Math.Min(ProgressMax, CurProgress + addNum), 0);
+			int changedNum = newProgress - CurProgress;
+			CurProgress = newProgress;
 			OnChanged?.Invoke();
 			PanelEnemy.ShowAddProgressTip(addNum);
-			foreach (var item in EnemyEffects.ToList())
+			foreach (var effect in EnemyEffects.ToList())
 			{
-				await item.OnProgressChanged(changedNum);
+				await effect.OnProgressChanged(changedNum);
 			}
 			// Win and loss are checked after every progress change, including decreases.
 			await Battle.CheckGameWinOrLose();
@@ -295,15 +295,15 @@ namespace IL
 		/// </summary>
 		public async Task OnPlayCard(Card card)
 		{
-			foreach (var item in EnemyEffects.ToList())
+			foreach (var effect in EnemyEffects.ToList())
 			{
-				await item.OnPlayCard(card);
+				await effect.OnPlayCard(card);
 			}
 		}
 
 		public async Task OnBattleStart()
 		{
-			foreach (var (effectBaseType, paramData) in EnemyDef.EnemyEffectNames)
+			foreach (var (effectBaseType, paramData) in EnemyDef.EnemyEffectConfigs)
 			{
 				await AddEnemyEffect(EnemyEffect.Create(effectBaseType, paramData, Battle, this));
 			}
@@ -316,9 +316,9 @@ namespace IL
 
 		public async Task OnPlayerTurnPreStart()
 		{
-			foreach (var item in EnemyEffects.ToList())
+			foreach (var effect in EnemyEffects.ToList())
 			{
-				await item.OnPlayerTurnPreStart();
+				await effect.OnPlayerTurnPreStart();
 			}
 			PanelEnemy.UpdateEffectViews();
 		}
@@ -326,36 +326,36 @@ namespace IL
 		public async Task OnPlayerTurnStart()
 		{
 			PanelEnemy.ShowNextAction(true);
-			foreach (var item in EnemyEffects.ToList())
+			foreach (var effect in EnemyEffects.ToList())
 			{
-				await item.OnPlayerTurnStart();
+				await effect.OnPlayerTurnStart();
 			}
 			PanelEnemy.UpdateEffectViews();
 		}
 
 		public async Task OnPlayerTurnEnd()
 		{
-			foreach (var item in EnemyEffects.ToList())
+			foreach (var effect in EnemyEffects.ToList())
 			{
-				await item.OnPlayerTurnEnd();
+				await effect.OnPlayerTurnEnd();
 			}
 			PanelEnemy.UpdateEffectViews();
 		}
 
 		public async Task OnEnemyTurnStart()
 		{
-			foreach (var item in EnemyEffects.ToList())
+			foreach (var effect in EnemyEffects.ToList())
 			{
-				await item.OnEnemyTurnStart();
+				await effect.OnEnemyTurnStart();
 			}
 			PanelEnemy.UpdateEffectViews();
 		}
 
 		public async Task OnEnemyTurnEnd()
 		{
-			foreach (var item in EnemyEffects.ToList())
+			foreach (var effect in EnemyEffects.ToList())
 			{
-				await item.OnEnemyTurnEnd();
+				await effect.OnEnemyTurnEnd();
 			}
 			PanelEnemy.UpdateEffectViews();
 		}
@@ -363,27 +363,27 @@ namespace IL
 		public async Task OnEnemySucceed()
 		{
 			await PanelEnemy.ShowSucceed();
-			foreach (var item in EnemyEffects.ToList())
+			foreach (var effect in EnemyEffects.ToList())
 			{
-				await item.OnEnemySucceed();
+				await effect.OnEnemySucceed();
 			}
 			PanelEnemy.UpdateEffectViews();
 		}
 
 		public async Task OnAllEnemiesTurnStart()
 		{
-			foreach (var item in EnemyEffects.ToList())
+			foreach (var effect in EnemyEffects.ToList())
 			{
-				await item.OnAllEnemiesTurnStart();
+				await effect.OnAllEnemiesTurnStart();
 			}
 			PanelEnemy.UpdateEffectViews();
 		}
 
 		public async Task OnAllEnemiesTurnEnd()
 		{
-			foreach (var item in EnemyEffects.ToList())
+			foreach (var effect in EnemyEffects.ToList())
 			{
-				await item.OnAllEnemiesTurnEnd();
+				await effect.OnAllEnemiesTurnEnd();
 			}
 			PanelEnemy.UpdateEffectViews();
 		}

@@ -46,12 +46,12 @@ namespace IL
 					throw new Exception("Cannot find the Field in EnemyAction_" + actionName + ": " + fieldName);
 				}
 
-				var filedType = fieldInfo.FieldType;
+				var fieldType = fieldInfo.FieldType;
 
 				// "level" is replaced textually before evaluation, so "2*level" at difficulty 3
 				// becomes 6. Strings and bools use the raw value without substitution.
 				string paramStr = paramValue.Replace("level", gameDifficultyLevel.ToString());
-				if (filedType == typeof(int))
+				if (fieldType == typeof(int))
 				{
 					int intParam;
 					if (ExpressionEvaluator.Evaluate(paramStr, out intParam))
@@ -60,10 +60,10 @@ namespace IL
 					}
 					else
 					{
-						throw new Exception($"the field Type {filedType.Name} in EnemyAction_{actionName} cannnot be parsed by {paramValue}");
+						throw new Exception($"the field Type {fieldType.Name} in EnemyAction_{actionName} cannnot be parsed by {paramValue}");
 					}
 				}
-				else if (filedType == typeof(float))
+				else if (fieldType == typeof(float))
 				{
 					float floatParam;
 					if (ExpressionEvaluator.Evaluate(paramStr, out floatParam))
@@ -72,14 +72,14 @@ namespace IL
 					}
 					else
 					{
-						throw new Exception($"the field Type {filedType.Name} in EnemyAction_{actionName} cannnot be parsed by {paramValue}");
+						throw new Exception($"the field Type {fieldType.Name} in EnemyAction_{actionName} cannnot be parsed by {paramValue}");
 					}
 				}
-				else if (filedType == typeof(string))
+				else if (fieldType == typeof(string))
 				{
 					fieldInfo.SetValue(enemyAction, paramValue.Trim());
 				}
-				else if (filedType == typeof(bool))
+				else if (fieldType == typeof(bool))
 				{
 					bool boolParam;
 					if (bool.TryParse(paramValue, out boolParam))
@@ -88,12 +88,12 @@ namespace IL
 					}
 					else
 					{
-						throw new Exception($"the field Type {filedType.Name} in EnemyAction_{actionName} cannnot be parsed by {paramValue}");
+						throw new Exception($"the field Type {fieldType.Name} in EnemyAction_{actionName} cannnot be parsed by {paramValue}");
 					}
 				}
 				else
 				{
-					throw new Exception($"the field Type {filedType.Name} in EnemyAction_{actionName} is not supported.");
+					throw new Exception($"the field Type {fieldType.Name} in EnemyAction_{actionName} is not supported.");
 				}
 			}
 			return enemyAction;

@@ -32,9 +32,9 @@ namespace IL
             }
             else if (target == "all")
             {
-                foreach (var item in CurBattle.CurChallenge.Enemies.ToList())
+                foreach (var enemy in CurBattle.CurChallenge.Enemies.ToList())
                 {
-                    await item.AddProgress(-num);
+                    await enemy.AddProgress(-num);
                 }
             }
             // The penalty grows every time it is used: num 2 with inc 1 gives 2, then 3, then 4.

@@ -11,6 +11,6 @@ namespace IL
 		/// Each entry is a type-name suffix and its list of field-name and value-string pairs.
 		/// </summary>
 		public List<(string, List<(string, string)>)> EnemyActionConfigs;
-		public List<(string, List<(string, string)>)> EnemyEffectNames;
+		public List<(string, List<(string, string)>)> EnemyEffectConfigs;
 	}
 }

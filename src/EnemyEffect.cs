@@ -22,7 +22,7 @@ namespace IL
             this.enemy = enemy;
             // The name is the text after the first underscore of the class name, so every subclass
             // must be named EnemyEffect_<name>.
-            Name = base.GetType().Name.Split('_')[1];
+            Name = GetType().Name.Split('_')[1];
         }
 
         #region IEffect
@@ -148,65 +148,63 @@ namespace IL
             // Every effect class needs a constructor taking (Battle, Enemy) or creation fails
             // here.
             EnemyEffect enemyEffect = Activator.CreateInstance(type, battle, enemy) as EnemyEffect;
-            foreach ((string, string) valueTuple in paramData)
+            foreach (var (fieldName, valueText) in paramData)
             {
-                string text = valueTuple.Item1;
-                string text2 = valueTuple.Item2;
                 // Fields are matched by exact name, public or private; an unknown name stops
                 // creation.
-                FieldInfo field = type.GetField(text, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                FieldInfo field = type.GetField(fieldName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 if (field == null)
                 {
-                    throw new Exception("Cannot find the Field in EnemyEffect_" + effectName + ": " + text);
+                    throw new Exception("Cannot find the Field in EnemyEffect_" + effectName + ": " + fieldName);
                 }
 
                 Type fieldType = field.FieldType;
                 // Every "level" in the text becomes the current difficulty before evaluation, e.g.
                 // "level*2" at level 3 becomes "3*2".
-                string expression = text2.Replace("level", battle.GameData.DifficultLevel.ToString());
+                string expression = valueText.Replace("level", battle.GameData.DifficultLevel.ToString());
                 if (fieldType == typeof(int))
                 {
-                    if (ExpressionEvaluator.Evaluate<int>(expression, out var result))
+                    if (ExpressionEvaluator.Evaluate<int>(expression, out var intValue))
                     {
-                        field.SetValue(enemyEffect, result);
+                        field.SetValue(enemyEffect, intValue);
                     }
                     else
                     {
-                        throw new Exception("the field Type " + fieldType.Name + " in EnemyEffect_" + effectName + " cannnot be parsed by " + text2);
+                        throw new Exception("the field Type " + fieldType.Name + " in EnemyEffect_" + effectName + " cannnot be parsed by " + valueText);
                     }
                 }
                 else if (fieldType == typeof(float))
                 {
-                    if (ExpressionEvaluator.Evaluate<float>(expression, out var result2))
+                    if (ExpressionEvaluator.Evaluate<float>(expression, out var floatValue))
                     {
-                        field.SetValue(enemyEffect, result2);
+                        field.SetValue(enemyEffect, floatValue);
                     }
                     else
                     {
-                        throw new Exception("the field Type " + fieldType.Name + " in EnemyEffect_" + effectName + " cannnot be parsed by " + text2);
+                        throw new Exception("the field Type " + fieldType.Name + " in EnemyEffect_" + effectName + " cannnot be parsed by " + valueText);
                     }
                 }
                 else if (fieldType == typeof(string))
                 {
                     // Strings are trimmed but never evaluated, so "level" stays as written.
-                    field.SetValue(enemyEffect, text2.Trim());
+                    field.SetValue(enemyEffect, valueText.Trim());
                 }
                 else
                 {
                     // Only int, float, string and bool fields can be set from the table.
-                    if (!(fieldType == typeof(bool)))
+                    if (fieldType != typeof(bool))
                     {
                         throw new Exception("the field Type " + fieldType.Name + " in EnemyEffect_" + effectName + " is not supported.");
                     }
 
                     // Bool values are parsed from the raw text, without the level replacement.
-                    if (bool.TryParse(text2, out var result3))
+                    if (bool.TryParse(valueText, out var boolValue))
                     {
-                        field.SetValue(enemyEffect, result3);
+                        field.SetValue(enemyEffect, boolValue);
                     }
                     else
                     {
-                        throw new Exception("the field Type " + fieldType.Name + " in EnemyEffect_" + effectName + " cannnot be parsed by " + text2);
+                        throw new Exception("the field Type " + fieldType.Name + " in EnemyEffect_" + effectName + " cannnot be parsed by " + valueText);
                     }
                 }
             }

@@ -24,11 +24,11 @@ namespace IL
             
             
             // The list is copied because adding progress may complete or change other topics.
-            foreach (Enemy e in battle.CurChallenge.Enemies.ToList())
+            foreach (Enemy other in battle.CurChallenge.Enemies.ToList())
             {
                 // Half of each other topic's max is rounded down, e.g. max 25 adds 12.
-                if(e!=enemy)
-                    e.AddProgress(Mathf.FloorToInt(e.ProgressMax * 0.5f));
+                if(other!=enemy)
+                    other.AddProgress(Mathf.FloorToInt(other.ProgressMax * 0.5f));
             }
             
         }

@@ -14,19 +14,19 @@ namespace IL
 		/// </summary>
 		protected override EnemyAction SwitchToNextAction()
 		{
-			int num = turn % EnemyActions.Count;
+			int actionIndex = turn % EnemyActions.Count;
 			while (true)
 			{
-				if (EnemyActions[num] is not EnemyAction_学习新知识点 enemyAction || Battle.CurChallenge.GetEnemyByName(enemyAction.enemy) == null)
+				if (EnemyActions[actionIndex] is not EnemyAction_学习新知识点 enemyAction || Battle.CurChallenge.GetEnemyByName(enemyAction.enemy) == null)
 				{
 					break;
 				}
 
 				turn++;
-				num = turn % EnemyActions.Count;
+				actionIndex = turn % EnemyActions.Count;
 			}
 
-			return EnemyActions[num];
+			return EnemyActions[actionIndex];
 		}
 	}
 }
