@@ -25,9 +25,9 @@ namespace IL
             GameObject node = UnityEngine.Object.Instantiate(ChoiceNodePrefab, parent);
             // Finds the subclass by name, e.g. type 休息片刻 gives IL.ChoiceNode_休息片刻; if no class has
             // that name, GetType returns null and creation fails.
-            ChoiceNodeView ins = Activator.CreateInstance(Type.GetType($"IL.ChoiceNode_{type}")) as ChoiceNodeView;
-            ins.SetGameObject(node);
-            return ins;
+            ChoiceNodeView view = Activator.CreateInstance(Type.GetType($"IL.ChoiceNode_{type}")) as ChoiceNodeView;
+            view.SetGameObject(node);
+            return view;
         }
 
         public Main Main;
@@ -103,7 +103,7 @@ namespace IL
         /// </summary>
         protected async Task CommonAction_RemoveOneCard()
         {
-            var r = await Dialog_ChooseCard.Create()
+            var chosenCards = await Dialog_ChooseCard.Create()
                 .SetTitle("移除一张卡牌")
                 .SetNeedCardCount(1)
                 .SetCardList(GameData.AllCards.Where((card) =>
@@ -113,7 +113,7 @@ namespace IL
                 .WaitForDone();
 
             // The removal animation runs before the card leaves AllCards.
-            Card card = r[0];
+            Card card = chosenCards[0];
             Sound.Ins.PlaySound(SoundType.DissolveCard);
             await CardAnimateLayer.Create().RemoveCard(card);
             GameData.AllCards.Remove(card);
@@ -129,7 +129,7 @@ namespace IL
             }
             else
             {
-                var r = await Dialog_ChooseCard.Create()
+                var chosenCards = await Dialog_ChooseCard.Create()
                 .SetTitle("升级一张卡牌")
                 .SetNeedCardCount(1)
                 .SetCardList(canUpgradeCards)
@@ -142,7 +142,7 @@ namespace IL
                     panel.ShowOriginalInfo();
                 })
                 .WaitForDone();
-                Card card = r[0];
+                Card card = chosenCards[0];
                 GameData.AllCards.Remove(card);
                 // A clone is stored so the deck never shares the upgraded template from
                 // CardLister.
@@ -154,13 +154,13 @@ namespace IL
         }
         protected async Task CommonAction_ChangeOneCard()
         {
-            var r = await Dialog_ChooseCard.Create()
+            var chosenCards = await Dialog_ChooseCard.Create()
                 .SetTitle("变化一张卡牌")
                 .SetNeedCardCount(1)
                 .SetCardList(GameData.AllCards)
                 .WaitForDone();
 
-            Card card = r[0];
+            Card card = chosenCards[0];
             GameData.AllCards.Remove(card);
             var allNormalCards = GameManager.Ins.UserData.UnlockedCards
                 .Where(c => !c.IsUpgradedCard && c.Frequency > 0 && c.Name != card.Name).ToList();

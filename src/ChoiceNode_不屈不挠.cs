@@ -21,9 +21,9 @@ namespace IL
             GameData.AddPatienceMax(-UnityEngine.Mathf.RoundToInt(GameData.PatienceMax * 0.5f));
             for (int i = 0; i < 4; i++)
             {
-                Card tianFeng = GameManager.Ins.CardLister.GetCopiedCard(GameUtils.OnObtainCard("坚强不屈"));
-                await CardAnimateLayer.Create().AddNewCard(tianFeng);
-                GameData.AllCards.Add(tianFeng);
+                Card card = GameManager.Ins.CardLister.GetCopiedCard(GameUtils.OnObtainCard("坚强不屈"));
+                await CardAnimateLayer.Create().AddNewCard(card);
+                GameData.AllCards.Add(card);
             }
             await EnterNextLevel();
         }

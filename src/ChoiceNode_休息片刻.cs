@@ -12,7 +12,7 @@ namespace IL
         /// Worked out on each read, so the tip and the amount added use the value at click time;
         /// e.g. max 100 at difficulty 0 gives 28.
         /// </summary>
-        int addPatience => GameUtils.OnAddPatience((Mathf.RoundToInt(GameData.PatienceMax * 0.28f * (1 - GameData.DifficultLevelNormal / 2f))));
+        int addPatience => GameUtils.OnAddPatience(Mathf.RoundToInt(GameData.PatienceMax * 0.28f * (1 - GameData.DifficultLevelNormal / 2f)));
 
         protected override async void OnFirstButtonClick()
         {

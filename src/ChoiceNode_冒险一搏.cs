@@ -23,18 +23,18 @@ namespace IL
         {
             // If money falls short, TryCostMoney returns false; accepting the ad prompt then
             // grants the card for free.
-            var valid = GameData.TryCostMoney(needMoney);
+            var canObtain = GameData.TryCostMoney(needMoney);
 
-            if (!valid)
+            if (!canObtain)
             {
-                valid = await Dialog_Confirm2.Create().SetTitle("金钱不足").SetContent("金钱不足，无法获得\n看一次广告，可免费获得这张牌").SetConfirmText("看广告").SetCancelText("不看").WaitForDone();
-                if (valid)
+                canObtain = await Dialog_Confirm2.Create().SetTitle("金钱不足").SetContent("金钱不足，无法获得\n看一次广告，可免费获得这张牌").SetConfirmText("看广告").SetCancelText("不看").WaitForDone();
+                if (canObtain)
                 {
                     await Ad.Ins.ShowAd();
                 }
             }
 
-            if (valid)
+            if (canObtain)
             {
                 await ExitCurrentLevel();
                 Card card = GameManager.Ins.CardLister.GetCopiedCard(GameUtils.OnObtainCard("日积月累"));

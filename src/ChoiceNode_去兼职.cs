@@ -19,11 +19,11 @@ namespace IL
 		protected override async void OnFirstButtonClick()
 		{
 			await ExitCurrentLevel();
-			int reduceV = -reducePatience;
+			int patienceChange = -reducePatience;
 			// The same negated value feeds both the change and the tip so they always match.
-			GameData.AddPatience( reduceV );
+			GameData.AddPatience( patienceChange );
 			GameData.AddMoney( addMoney );
-			Main.ShowAddPatienceTip( reduceV );
+			Main.ShowAddPatienceTip( patienceChange );
 			await EnterNextLevel();
 		}
 	}

@@ -16,7 +16,7 @@ namespace IL
 		protected override async void OnFirstButtonClick()
 		{
 			await ExitCurrentLevel();
-			List<Card> list = new List<Card>();
+			List<Card> upgradedCards = new List<Card>();
 			// Iterates a snapshot because the loop removes from and adds to AllCards.
 			foreach ( Card oldCard in GameData.AllCards.ToList() )
 			{
@@ -27,10 +27,10 @@ namespace IL
 					// shared one.
 					Card newCard = GameManager.Ins.CardLister.GetUpgradedCard( oldCard.Name ).Clone();
 					GameData.AllCards.Add( newCard );
-					list.Add( newCard );
+					upgradedCards.Add( newCard );
 				}
 			}
-			await CardAnimateLayer.Create().ShowCards( list );
+			await CardAnimateLayer.Create().ShowCards( upgradedCards );
 			await EnterNextLevel();
 		}
 

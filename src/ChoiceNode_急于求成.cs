@@ -36,11 +36,11 @@ namespace IL
 			await ExitCurrentLevel();
 			// The cap is lowered first so the refill fills to the new, smaller maximum.
 			GameData.AddPatienceMax( -reducePatienceMax );
-			int addP = GameData.PatienceMax - GameData.Patience;
+			int addPatience = GameData.PatienceMax - GameData.Patience;
 			// OnAddPatience may change the amount, for example when the 无法恢复 skill is held.
-			addP = GameUtils.OnAddPatience( addP );
-			GameData.AddPatience( addP );
-			Main.ShowAddPatienceTip( addP );
+			addPatience = GameUtils.OnAddPatience( addPatience );
+			GameData.AddPatience( addPatience );
+			Main.ShowAddPatienceTip( addPatience );
 			await EnterNextLevel();
 		}
 	}

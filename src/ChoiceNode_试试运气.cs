@@ -20,24 +20,24 @@ namespace IL
 			{
 				// Range(0, 6) returns integers 0 to 5; the final else handles 5.
 				int type = Random.Range( 0, 6 );
-				string str = "";
+				string message = "";
 				string btnText = "";
 				Func<Task> action;
 				if ( type == 0 )
 				{
-					str = "获得一次移除卡牌的机会";
+					message = "获得一次移除卡牌的机会";
 					action = CommonAction_RemoveOneCard;
 					btnText = "移除";
 				}
 				else if ( type == 1 )
 				{
-					str = "获得一次升级卡牌的机会";
+					message = "获得一次升级卡牌的机会";
 					action = CommonAction_UpgradeOneCard;
 					btnText = "升级";
 				}
 				else if ( type == 2 )
 				{
-					str = "获得一次变化卡牌的机会";
+					message = "获得一次变化卡牌的机会";
 					action = CommonAction_ChangeOneCard;
 					btnText = "变化";
 				}
@@ -45,7 +45,7 @@ namespace IL
 				{
 					// The integer Range upper bound is exclusive, so the base is 20 to 49.
 					int addMoney = GameUtils.OnObtainMoney( Random.Range( 20, 50 ) );
-					str = "金钱+" + addMoney;
+					message = "金钱+" + addMoney;
 					action = async () =>
 					{
 						GameData.AddMoney( addMoney );
@@ -57,7 +57,7 @@ namespace IL
 					// The result goes through OnAddPatience, so the shown value matches what is
 					// applied.
 					int addPatience = GameUtils.OnAddPatience( Random.Range( 10, 20 ) );
-					str = "耐心+" + addPatience;
+					message = "耐心+" + addPatience;
 					action = async () =>
 					{
 						GameData.AddPatience( addPatience );
@@ -67,7 +67,7 @@ namespace IL
 				else
 				{
 					int addPatienceMax = 5;
-					str = "耐心上限+" + addPatienceMax;
+					message = "耐心上限+" + addPatienceMax;
 					action = async () =>
 					{
 						GameData.AddPatienceMax( addPatienceMax );
@@ -76,14 +76,14 @@ namespace IL
 				}
 				// The reward applies only after the dialog closes, and the closure uses the value
 				// already shown.
-				await Dialog_Confirm.Create().SetTitle( "运气真好！" ).SetContent( str ).SetConfirmText( btnText ).WaitForDone();
+				await Dialog_Confirm.Create().SetTitle( "运气真好！" ).SetContent( message ).SetConfirmText( btnText ).WaitForDone();
 				await action();
 				await EnterNextLevel();
 			}
 			else
 			{
 				int type = Random.Range( 0, 6 );
-				string str = "";
+				string message = "";
 				string btnText = "";
 				Func<Task> action;
 				if ( type == 0 )
@@ -91,7 +91,7 @@ namespace IL
 					// Capped at current money so the shown loss never exceeds what the player
 					// holds.
 					int reduceMoney = Math.Min( Random.Range( 20, 50 ), GameData.Money );
-					str = "金钱-" + reduceMoney;
+					message = "金钱-" + reduceMoney;
 					action = async () =>
 					{
 						GameData.TryCostMoney( reduceMoney );
@@ -102,7 +102,7 @@ namespace IL
 				{
 					// Capped at current patience so the displayed loss never goes below zero.
 					int reducePatience = Math.Min( Random.Range( 10, 20 ), GameData.Patience );
-					str = "耐心-" + reducePatience;
+					message = "耐心-" + reducePatience;
 					action = async () =>
 					{
 						GameData.AddPatience( -reducePatience );
@@ -111,11 +111,11 @@ namespace IL
 				}
 				else if ( type == 2 )
 				{
-					int addPatienceMax = 5;
-					str = "耐心上限-" + addPatienceMax;
+					int reducePatienceMax = 5;
+					message = "耐心上限-" + reducePatienceMax;
 					action = async () =>
 					{
-						GameData.AddPatienceMax( -addPatienceMax );
+						GameData.AddPatienceMax( -reducePatienceMax );
 					};
 					btnText = "确定";
 				}
@@ -128,7 +128,7 @@ namespace IL
 						3 => "无精打采",
 						_ => "急火攻心"
 					} );
-					str = "获得一张<" + card.Name + ">卡牌";
+					message = "获得一张<" + card.Name + ">卡牌";
 					action = async () =>
 					{
 						await Dialog_CardInfo.Create().SetTitle( "查看卡牌" ).SetCard( card ).WaitForDone();
@@ -140,7 +140,7 @@ namespace IL
 				if ( Ad.Ins.CanShowAd() )
 				{
 					// A false result means the ad button, which skips the penalty after the ad.
-					if ( !( await Dialog_Confirm2.Create().SetTitle( "运气真差！" ).SetContent( str ).SetConfirmText( btnText ).SetCancelText( "看广告免除惩罚" ).WaitForDone() ) )
+					if ( !( await Dialog_Confirm2.Create().SetTitle( "运气真差！" ).SetContent( message ).SetConfirmText( btnText ).SetCancelText( "看广告免除惩罚" ).WaitForDone() ) )
 					{
 						await Ad.Ins.ShowAd();
 					}
@@ -153,7 +153,7 @@ namespace IL
 				else
 				{
 					// Without ads, the penalty always applies.
-					await Dialog_Confirm.Create().SetTitle( "运气真差！" ).SetContent( str ).SetConfirmText( btnText ).WaitForDone();
+					await Dialog_Confirm.Create().SetTitle( "运气真差！" ).SetContent( message ).SetConfirmText( btnText ).WaitForDone();
 					await action();
 					await EnterNextLevel();
 				}

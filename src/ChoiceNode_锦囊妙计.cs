@@ -39,11 +39,11 @@ namespace IL
 					{
 						await Ad.Ins.ShowAd();
 						// The bonus draws a fresh skill, which the player may still decline.
-						TechnicsDef Def = GameData.GetNextTechnics();
-						if ( await Dialog_Confirm2.Create().SetTitle( "获得一个妙技" ).SetContent( Def.Name + ":" + Def.Desc )
+						TechnicsDef bonusDef = GameData.GetNextTechnics();
+						if ( await Dialog_Confirm2.Create().SetTitle( "获得一个妙技" ).SetContent( bonusDef.Name + ":" + bonusDef.Desc )
 							.SetConfirmText( "确认" ).SetCancelText( "不要" ).WaitForDone() )
 						{
-							await GameData.TechnicsManager.AddTechnics( Def.Name );
+							await GameData.TechnicsManager.AddTechnics( bonusDef.Name );
 						}
 					}
 				}

@@ -30,9 +30,9 @@ namespace IL
 		/// </summary>
 		public override async Task OnPlayCard(Card card)
 		{
-			foreach (var item in battle.CurChallenge.Enemies.ToList())
+			foreach (var enemy in battle.CurChallenge.Enemies.ToList())
 			{
-				battle.NumberManager.AddProgress(item, CountNum);
+				battle.NumberManager.AddProgress(enemy, CountNum);
 			}
 
 			await NotifyApplying();

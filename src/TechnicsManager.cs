@@ -259,10 +259,10 @@ namespace IL
             // asked. Then no change notification is sent.
             foreach (var technics in AllTechnics)
             {
-                var (isEnable, num) = await technics.OnPatienceDown(downNum);
+                var (isEnable, newDownNum) = await technics.OnPatienceDown(downNum);
                 if (isEnable)
                 {
-                    return num;
+                    return newDownNum;
                 }
             }
             NotifyChanged();
@@ -285,10 +285,10 @@ namespace IL
         {
             foreach (var technics in AllTechnics)
             {
-                var (isEnable, num) = await technics.OnAddTempPatience(addNum);
+                var (isEnable, newAddNum) = await technics.OnAddTempPatience(addNum);
                 if (isEnable)
                 {
-                    return num;
+                    return newAddNum;
                 }
             }
             NotifyChanged();

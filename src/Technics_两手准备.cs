@@ -12,9 +12,9 @@ namespace IL
             if (effect.Name == "快速学习")
             {
                 // The 'as' cast gives null if an effect named 快速学习 is not an EffectTurnable.
-                EffectTurnable e = effect as EffectTurnable;
+                EffectTurnable quickStudy = effect as EffectTurnable;
                 await NotifyApplying();
-                await CurBattle.EffectManager.AddCountableEffect<Effect_不厌其烦>(e.CountNum);
+                await CurBattle.EffectManager.AddCountableEffect<Effect_不厌其烦>(quickStudy.CountNum);
             }
         }
     }

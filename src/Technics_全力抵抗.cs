@@ -29,7 +29,7 @@ namespace IL
             if (!Valid) return (false, downNum);
 
             // Losses under 10 pass through unchanged and do not use up the block.
-            if (downNum >= 10)
+            if (downNum >= preventPatienceDownNum)
             {
                 await NotifyApplying();
                 Valid = false;

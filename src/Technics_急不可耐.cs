@@ -17,8 +17,8 @@ namespace IL
                 await NotifyApplying();
                 // The added amount is cut to the room left under 30. For example, 25 existing plus
                 // 10 offered gives 5.
-                int c = 30 - existTempPatience;
-                return (true, c);
+                int roomLeft = 30 - existTempPatience;
+                return (true, roomLeft);
             }
             return (false, addNum);
         }

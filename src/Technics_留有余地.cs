@@ -9,15 +9,15 @@ namespace IL
     {
         public override async Task OnPlayCard(Card card)
         {
-            await Handle(card);
+            await DrawIfHandEmpty(card);
         }
 
         public override async Task OnThrowCard(Card card)
         {
-            await Handle(card);
+            await DrawIfHandEmpty(card);
         }
 
-        private async Task Handle(Card card)
+        private async Task DrawIfHandEmpty(Card card)
         {
             // Checked after the card has left the hand, so only the last card triggers it.
             if (CurBattle.CardManager.HandCards.Count == 0)
