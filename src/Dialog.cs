@@ -23,9 +23,9 @@ namespace IL
 		/// </summary>
 		protected static T CreateDialog<T>( string prefabName ) where T : Dialog, new()
 		{
-			var t = new T();
-			t.SetGameObject( CreateDialogGameObject( prefabName ) );
-			return t;
+			var dialog = new T();
+			dialog.SetGameObject( CreateDialogGameObject( prefabName ) );
+			return dialog;
 		}
 
 		/// <summary>

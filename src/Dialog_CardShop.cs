@@ -16,7 +16,7 @@ namespace IL
 
         Transform cardListView;
 
-        List<(Card card, Transform tf, int cost)> CardList = new List<(Card card, Transform tf, int cost)>();
+        List<(Card card, Transform view, int cost)> CardList = new List<(Card card, Transform view, int cost)>();
 
         public static Dialog_CardShop Create() { return CreateDialog<Dialog_CardShop>("CardShop"); }
 
@@ -39,8 +39,8 @@ namespace IL
             var candidateCards = GameManager.Ins.UserData.UnlockedCards.Where(c=>!c.IsUpgradedCard && c.Frequency > 0 && !gameData.FirstCardNameSet.Contains(c.Name)).ToList();
             // The int overload excludes the upper bound, so the shop shows 3 to 6 cards; the same
             // card may be drawn more than once.
-            var target = UnityEngine.Random.Range(3, 7);
-            for (var i = 0; i < target; i++) {
+            var itemCount = UnityEngine.Random.Range(3, 7);
+            for (var i = 0; i < itemCount; i++) {
                 var cardName = candidateCards[UnityEngine.Random.Range(0, candidateCards.Count)].Name;
                 cardName = GameUtils.OnObtainCard(cardName);
                 var card = GameManager.Ins.CardLister.GetCopiedCard(cardName);
@@ -105,7 +105,7 @@ namespace IL
         {
             // Looked up by card reference; each item holds its own copy, so duplicate draws are
             // separate Card objects.
-            int index = CardList.FindIndex(i => i.card == card);
+            int index = CardList.FindIndex(entry => entry.card == card);
             if (gameData.TryCostMoney(CardList[index].cost)) {
                 GetCard(card);
                 gameData.GameRecordManager.BuyCardCount ++;
@@ -116,12 +116,12 @@ namespace IL
         }
 
         async void GetCard(Card card) {
-            int index = CardList.FindIndex(i => i.card == card);
+            int index = CardList.FindIndex(entry => entry.card == card);
 
             // Detaching before Destroy matters because Destroy is deferred to frame end;
             // childCount would still include the item in UpdateViews.
-            CardList[index].tf.SetParent(null);
-            UnityEngine.Object.Destroy(CardList[index].tf.gameObject);
+            CardList[index].view.SetParent(null);
+            UnityEngine.Object.Destroy(CardList[index].view.gameObject);
             CardList.RemoveAt(index);
             UpdateViews();
 

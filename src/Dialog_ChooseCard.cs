@@ -72,12 +72,12 @@ namespace IL {
         }
         
         void OnClickPanelCard(int index) {
-            var i = chosenIndexes.IndexOf(index);
+            var chosenPosition = chosenIndexes.IndexOf(index);
             // 取消之前的选择 
-            if (i >= 0) {
+            if (chosenPosition >= 0) {
                 var panelCard = allCardPanels[index];
                 panelCard.ShowChosenOutline = false;
-                chosenIndexes.RemoveAt(i);
+                chosenIndexes.RemoveAt(chosenPosition);
                 this.deselectAction?.Invoke(panelCard);
             }
             // 选择当前卡片 

@@ -12,16 +12,16 @@ namespace IL {
             var exit = GetChildComponent<Button>("Panel/Options/SaveAndExit");
             var restartLevel = GetChildComponent<Button>("Panel/Options/RestartLevel");
             var skipLevel = GetChildComponent<Button>("Panel/Options/SkipLevel");
-            var MusicBtn = GetChildComponent<Button>("Panel/Options/Sound/Music");
-            var SoundEffectBtn = GetChildComponent<Button>("Panel/Options/Sound/Effect");
+            var musicButton = GetChildComponent<Button>("Panel/Options/Sound/Music");
+            var soundEffectButton = GetChildComponent<Button>("Panel/Options/Sound/Effect");
             // Shared by both toggles so the labels always reflect the current Sound flags after
             // each click.
             Action updateSoundView = () => {
-                MusicBtn.GetComponentInChildren<Text>().text = "音乐: " + (Sound.Ins.CanPlayMusic ? "开" : "关");
-                SoundEffectBtn.GetComponentInChildren<Text>().text = "音效: " + (Sound.Ins.CanPlaySound ? "开" : "关");
+                musicButton.GetComponentInChildren<Text>().text = "音乐: " + (Sound.Ins.CanPlayMusic ? "开" : "关");
+                soundEffectButton.GetComponentInChildren<Text>().text = "音效: " + (Sound.Ins.CanPlaySound ? "开" : "关");
             };
             updateSoundView();
-            MusicBtn.onClick.AddListener(() => {
+            musicButton.onClick.AddListener(() => {
                 // The click sound plays before the toggle, so turning effects off still plays this
                 // click and turning them on does not.
                 Sound.Ins.PlaySound(SoundType.Button1);
@@ -29,7 +29,7 @@ namespace IL {
                 GameManager.Ins.SaveUserData();
                 updateSoundView();
             });
-            SoundEffectBtn.onClick.AddListener(() => {
+            soundEffectButton.onClick.AddListener(() => {
                 Sound.Ins.PlaySound(SoundType.Button1);
                 Sound.Ins.CanPlaySound = !Sound.Ins.CanPlaySound;
                 GameManager.Ins.SaveUserData();

@@ -26,27 +26,27 @@ namespace IL
             var content = GetChildComponent<RectTransform>("Content");
             // The first child of Content is the item template; it is cloned and each clone is made
             // active.
-            var itemTransform = content.transform.GetChild(0);
+            var itemTemplate = content.transform.GetChild(0);
 
             var technicsManager = GameManager.Ins.GameData.TechnicsManager;
 
-            var curTechnicses = GameManager.Ins.TechnicsDefLister.TechnicsDefs
+            var candidates = GameManager.Ins.TechnicsDefLister.TechnicsDefs
                 .Where(def => def.Frequency == 4 && technicsManager.AllTechnics.All(t => t.Name != def.Name))
                 .ToList();
 
             List<TechnicsDef> technicsDefs = new List<TechnicsDef>();
             // Draws without repeats; if fewer than three candidates are left, fewer items are
             // shown, and none if there are no candidates.
-            for (int i = 0; i < 3 && curTechnicses.Count > 0; i++)
+            for (int i = 0; i < 3 && candidates.Count > 0; i++)
             {
-                var t = curTechnicses[Random.Range(0, curTechnicses.Count)];
-                technicsDefs.Add(t);
-                curTechnicses.Remove(t);
+                var picked = candidates[Random.Range(0, candidates.Count)];
+                technicsDefs.Add(picked);
+                candidates.Remove(picked);
             }
 
             foreach (var def in technicsDefs)
             {
-                var item = Object.Instantiate(itemTransform, content);
+                var item = Object.Instantiate(itemTemplate, content);
 
                 var panel = new Panel_Technics();
                 panel.SetGameObject(item.Find("Technics").gameObject, def);

@@ -99,9 +99,9 @@ namespace IL
                 needEnergy.Find(3.ToString()).gameObject.SetActive(false);
                 needEnergy.Find("X").gameObject.SetActive(false);
                 string needEnergyText = ShowCard.ConsumeAllEnergy ? "X" : ShowCard.NeedEnergy.ToString();
-                var t = needEnergy.Find(needEnergyText);
-                t.gameObject.SetActive(true);
-                var img = t.GetComponent<Image>();
+                var energyIcon = needEnergy.Find(needEnergyText);
+                energyIcon.gameObject.SetActive(true);
+                var img = energyIcon.GetComponent<Image>();
                 // Red means the current energy cannot pay the cost; X cards are never marked red,
                 // since they spend whatever energy is left.
                 if (ShowCard.CurBattle != null && !ShowCard.ConsumeAllEnergy && ShowCard.CurBattle.CardManager.CurEnergy < ShowCard.NeedEnergy)

@@ -125,12 +125,12 @@ namespace IL
             return rectTransform.anchoredPosition.y > 250;
         }
 
-        Vector3[] cornners = new Vector3[4];
+        Vector3[] corners = new Vector3[4];
         private bool TryFindTargetEnemy()
         {
-            rectTransform.GetWorldCorners(cornners);
+            rectTransform.GetWorldCorners(corners);
             // A rect from the bottom-left corner (0) to the top-right corner (2), in world space.
-            Rect rect = new Rect(cornners[0], cornners[2] - cornners[0]);
+            Rect rect = new Rect(corners[0], corners[2] - corners[0]);
             return PanelBattle.PanelEnemyList.TryFindTargetEnemy(rect, out PanelCard.Card.TargetEnemy);
         }
     }

@@ -69,9 +69,7 @@ namespace IL
         /// </summary>
         protected override void OnData(object data)
         {
-            (BattleEffectManager, TechnicsManager) v = ((BattleEffectManager, TechnicsManager)) data;
-            this.EffectManager = v.Item1;
-            this.TechnicsManager = v.Item2;
+            (this.EffectManager, this.TechnicsManager) = ((BattleEffectManager, TechnicsManager)) data;
         }
 
         protected override void OnEnable()
@@ -153,9 +151,9 @@ namespace IL
 
         private void UpdateAllTechnicsViews()
         {
-            foreach (var p in panelTechnicses)
+            foreach (var panelTechnics in panelTechnicses)
             {
-                p.UpdateView();
+                panelTechnics.UpdateView();
             }
         }
     
@@ -170,34 +168,34 @@ namespace IL
                     // Assumes the applied technics already has a panel at the same index as in
                     // AllTechnics.
                     var i = this.TechnicsManager.AllTechnics.IndexOf(technics);
-                    var p = panelTechnicses[i];
+                    var panelTechnics = panelTechnicses[i];
                     Sound.Ins.PlaySound(SoundType.Effect);
-                    await PlayAnimation(p.rectTransform);
+                    await PlayAnimation(panelTechnics.rectTransform);
                     break;
                 }
                 case ListItemEventType.Remove:
                 {
-                    var p = panelTechnicses.Find(panel => panel.technics == technics);
-                    if (p != null)
+                    var panelTechnics = panelTechnicses.Find(panel => panel.technics == technics);
+                    if (panelTechnics != null)
                     {
                         // Taken out of the list before the shrink tween, so a layout pass during
                         // the await no longer counts it as a technics.
-                        panelTechnicses.Remove(p);
-                        await p.rectTransform.DOScale(0.1f, 0.3f).SetEase(Ease.InCubic).WaitForCompletion(true);
+                        panelTechnicses.Remove(panelTechnics);
+                        await panelTechnics.rectTransform.DOScale(0.1f, 0.3f).SetEase(Ease.InCubic).WaitForCompletion(true);
                         // Unparented before destroying so AdjustViews' childCount no longer
                         // includes it.
-                        p.transform.SetParent(null);
-                        p.Destroy();
+                        panelTechnics.transform.SetParent(null);
+                        panelTechnics.Destroy();
                         AdjustViews();
                     }
-                    p = null;
+                    panelTechnics = null;
                     break;
                 }
                 case ListItemEventType.Add:
                 {
-                    var p = ViewFactory.Create<Panel_Technics>(rectTransform, technics);
-                    p.rectTransform.pivot = new Vector2(0.5f, 0);
-                    panelTechnicses.Add(p);
+                    var panelTechnics = ViewFactory.Create<Panel_Technics>(rectTransform, technics);
+                    panelTechnics.rectTransform.pivot = new Vector2(0.5f, 0);
+                    panelTechnicses.Add(panelTechnics);
                     AdjustViews();
                     Sound.Ins.PlaySound(SoundType.Effect);
                     break;
@@ -297,22 +295,22 @@ namespace IL
             
             Rect rect = rectTransform.rect;
             float width = rect.width, height = rect.height;
-            int bigCol = 0, bigRow = 0;
+            int columns = 0, rows = 0;
             float cellSpaceX = 0, cellSpaceY = 0;
             float cellSize = MaxCellSize;
             while (true)
             {
                 // Spacing scales with the cell size, e.g. a 56 cell gets 10/70*56 = 8 horizontal
                 // and 4 vertical spacing.
-                cellSpaceX = CellSpaceX / 70f * cellSize;
-                cellSpaceY = CellSpaceY / 70f * cellSize;
+                cellSpaceX = CellSpaceX / MaxCellSize * cellSize;
+                cellSpaceY = CellSpaceY / MaxCellSize * cellSize;
                 // Adding one spacing to the width accounts for n cells having only n-1 gaps, e.g.
                 // width 300 at cell 70: (300+10)/80 = 3 columns.
-                bigCol = (int)((width + cellSpaceX) / (cellSize + cellSpaceX));
-                bigRow = (int)((height + cellSpaceY) / (cellSize + cellSpaceY));
+                columns = (int)((width + cellSpaceX) / (cellSize + cellSpaceX));
+                rows = (int)((height + cellSpaceY) / (cellSize + cellSpaceY));
                 // Shrinks cells one unit at a time from 70 until the grid holds every child. If
                 // the rect is too small for even one cell, this loop never ends.
-                if (bigCol * bigRow >= rectTransform.childCount)
+                if (columns * rows >= rectTransform.childCount)
                 {
                     break;
                 }
@@ -326,8 +324,8 @@ namespace IL
                 child.anchorMax = Vector2.zero;
                 child.anchorMin = Vector3.zero;
                 child.sizeDelta = Vector2.one * cellSize;
-                int col = (i) % bigCol;
-                int row = (i) / bigCol;
+                int col = (i) % columns;
+                int row = (i) / columns;
                 // Pivot is bottom-centre, so x is offset by half a cell and rows stack upward from
                 // the bottom edge.
                 child.anchoredPosition = new Vector2(cellSize * (col + 0.5f) + cellSpaceX * col, cellSize * (row) + cellSpaceY * row);

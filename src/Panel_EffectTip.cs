@@ -15,15 +15,15 @@ namespace IL
             GetChildComponent<Text>("Text").text = tipContent;
         }
 		
-		public void SetPosition(Vector2 p)
+		public void SetPosition(Vector2 position)
 		{
 			// Keeps the tip's edges between x 10 and x 710. Example: width 200 and x 50 gives x
 			// 110.
-			var width = rectTransform.sizeDelta.x * .5f;
-			if (p.x - width < 10) p.x = 10 + width;
-			if (p.x + width > 710) p.x = 710 - width;
+			var halfWidth = rectTransform.sizeDelta.x * .5f;
+			if (position.x - halfWidth < 10) position.x = 10 + halfWidth;
+			if (position.x + halfWidth > 710) position.x = 710 - halfWidth;
 			
-			rectTransform.anchoredPosition = p;
+			rectTransform.anchoredPosition = position;
 		}
 	}
 }

@@ -33,10 +33,10 @@ namespace IL
 				});
 			for (int i=0; i < optionsView.childCount; i++)
 			{
-				var transform = optionsView.GetChild(i);
-				if (transform.gameObject.activeSelf)
+				var child = optionsView.GetChild(i);
+				if (child.gameObject.activeSelf)
 				{
-					Options.Add(transform.GetComponent<RectTransform>());
+					Options.Add(child.GetComponent<RectTransform>());
 				}
 			}
 			
@@ -52,13 +52,12 @@ namespace IL
 					.SetEase(Ease.InQuad)
 					.SetDelay(isLeftSide ? ((Options.Count / 2 - 1 - i)*.2f) : (i - Options.Count / 2)*.2f);
 			}
-            foreach (var c in Options)
+            foreach (var optionView in Options)
             {
-				var optionView = c;
 				// Each card captures its own optionView, so every callback reports the card it
 				// belongs to.
 				var draggable = new PanelDraggable();
-				draggable.SetGameObject(c.gameObject);
+				draggable.SetGameObject(optionView.gameObject);
 				draggable.OnPickUpAction = () =>
 					{
 						OnPickUp(optionView);
@@ -82,11 +81,10 @@ namespace IL
         private Vector2 GetOptionHomePos(int optionIndex)
         {
 			var optionsRect = GetChildComponent<RectTransform>("Options");
-			var height = optionsRect.rect.width;
-			var option = Options[optionIndex];
+			var width = optionsRect.rect.width;
 			// Spreads the cards evenly across the Options width, centred on 0. Example: width 600
 			// with 3 cards gives x -150, 0, 150.
-			return new Vector2(height / (Options.Count + 1) * (optionIndex + 1) - height * .5f, 0);
+			return new Vector2(width / (Options.Count + 1) * (optionIndex + 1) - width * .5f, 0);
 		}
 		
 		private void OnPickUp(RectTransform option)

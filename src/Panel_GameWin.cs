@@ -48,11 +48,11 @@ namespace IL
 				unlockCardsView.gameObject.SetActive(true);
 				GetChildGameObject("AlreadyUnlockAllCards").SetActive(false);
 				unlockCardsView.Find("Label").GetComponent<Text>().text = $"解锁新卡牌({UnlockCards.Count})";
-				foreach (var c in UnlockCards)
+				foreach (var card in UnlockCards)
 				{
 					await Task.Delay(TimeSpan.FromSeconds(.5f));
 					Sound.Ins.PlaySound(SoundType.UnlockCard);
-					ViewFactory.Create<Panel_Card>(unlockCardsView.Find("Cards"), c);
+					ViewFactory.Create<Panel_Card>(unlockCardsView.Find("Cards"), card);
 				}
 			}
 			else
@@ -74,14 +74,14 @@ namespace IL
 				var itemRoot = GetChildComponent<Transform>("Achievements/Achievements/Viewport/Content");
 				// The first child serves as the template that is cloned for each achievement.
 				var itemTemplate = itemRoot.GetChild(0);
-				foreach (var c in Achievements)
+				foreach (var achievement in Achievements)
 				{
 					await Task.Delay(TimeSpan.FromSeconds(.5f));
 					Sound.Ins.PlaySound(SoundType.UnlockAchievement);
 					var item = GameObject.Instantiate(itemTemplate, itemRoot);
 					item.gameObject.SetActive(true);
-					item.Find("Name").GetComponent<Text>().text = c.Name;
-					item.Find("Desc").GetComponent<Text>().text = c.Desc;
+					item.Find("Name").GetComponent<Text>().text = achievement.Name;
+					item.Find("Desc").GetComponent<Text>().text = achievement.Desc;
 					// Scrolls to the right end so the newest achievement is visible.
 					DOTween.To(() => scrollView.horizontalNormalizedPosition, p => scrollView.horizontalNormalizedPosition = p, 1, .5f);
 				}
@@ -89,8 +89,8 @@ namespace IL
 			else
 			{
 				// Counts achievements not yet achieved; zero means all are done.
-				var alreadyUnlockCount = GameManager.Ins.UserData.AllAchievements.Sum(a=>a.IsAchieved?0:1);
-				if (alreadyUnlockCount == 0)
+				var notAchievedCount = GameManager.Ins.UserData.AllAchievements.Sum(a=>a.IsAchieved?0:1);
+				if (notAchievedCount == 0)
 				{
 					GetChildGameObject("Achievements").SetActive(false);
 					GetChildGameObject("AlreadyUnlockAllAchievements").SetActive(true);
@@ -101,7 +101,7 @@ namespace IL
 					GetChildGameObject("Achievements").SetActive(false);
 					GetChildGameObject("AlreadyUnlockAllAchievements").SetActive(false);
 					GetChildGameObject("NoAchievement").SetActive(true);
-					GetChildComponent<Text>("NoAchievement/Text").text = $"你还有{alreadyUnlockCount}个成就未完成";
+					GetChildComponent<Text>("NoAchievement/Text").text = $"你还有{notAchievedCount}个成就未完成";
 				}
 			}
 			

@@ -27,22 +27,22 @@ namespace IL
 		
 		public void UpdateView()
 		{
-			var t = GetChildComponent<Text>("Name");
-			var s = technicsDef.Name;
+			var nameText = GetChildComponent<Text>("Name");
+			var label = technicsDef.Name;
 			// A non-empty number is added as a red, size-33 second line, and the label aligns to
 			// the bottom so both lines fit.
-			var x = technics?.NumberText() ?? "";
-			if (!string.IsNullOrEmpty(x))
+			var numberText = technics?.NumberText() ?? "";
+			if (!string.IsNullOrEmpty(numberText))
 			{
-				x = Utils.ColorText(Utils.SizeText(x, 33), "red");
-				s += "\n" + x;
-				t.alignment = TextAnchor.LowerCenter;
+				numberText = Utils.ColorText(Utils.SizeText(numberText, 33), "red");
+				label += "\n" + numberText;
+				nameText.alignment = TextAnchor.LowerCenter;
 			}
 			else
 			{
-				t.alignment = TextAnchor.MiddleCenter;
+				nameText.alignment = TextAnchor.MiddleCenter;
 			}
-			t.text = s;
+			nameText.text = label;
 		}
 
         protected override void OnEnable()

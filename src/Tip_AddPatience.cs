@@ -10,19 +10,19 @@ namespace IL
 
     public class Tip_AddPatience : AView
     {
-        public static void Create(Vector2 position, int num)
+        public static void Create(Vector2 position, int amount)
         {
-            UIManager.Ins.Open<Tip_AddPatience>(num).DoAnimation(position);
+            UIManager.Ins.Open<Tip_AddPatience>(amount).DoAnimation(position);
         }
 
         protected override void OnData(object data)
         {
-            int signed = (int)data;
-            Text component = GetComponent<Text>();
-            component.text = Utils.Signed(signed);
-            ColorBindingData componentInChildren = GetComponent<ColorBindingData>();
+            int amount = (int)data;
+            Text label = GetComponent<Text>();
+            label.text = Utils.Signed(amount);
+            ColorBindingData colors = GetComponent<ColorBindingData>();
             // Zero counts as a gain and takes the "positive" colour, since the test is >= 0.
-            component.color = signed >= 0 ? componentInChildren.Find("positive")[0] : componentInChildren.Find("negative")[0];
+            label.color = amount >= 0 ? colors.Find("positive")[0] : colors.Find("negative")[0];
         }
 
         public async void DoAnimation(Vector2 position)

@@ -10,17 +10,17 @@ namespace IL
 
     public class Tip_Number : AView
     {
-        public static void Create(Vector2 position, string num)
+        public static void Create(Vector2 position, string numberText)
         {
-            UIManager.Ins.Open<Tip_Number>(num).DoAnimation(position);
+            UIManager.Ins.Open<Tip_Number>(numberText).DoAnimation(position);
         }
 
         protected override void OnData(object data)
         {
             // data must be a string; any other type makes this cast throw.
-            string iD = (string)data;
-            Text component = GetComponent<Text>();
-            component.text = iD;
+            string numberText = (string)data;
+            Text label = GetComponent<Text>();
+            label.text = numberText;
         }
 
         public async void DoAnimation(Vector2 position)
