@@ -35,19 +35,19 @@ namespace IL
                 sortedDefs.Sort((c1, c2) => c1.Level - c2.Level);
             }
 
-            int i = (int)difficulty;
+            int index = (int)difficulty;
             // Difficulty past the end gives null.
-            if (i >= sortedDefs.Count)
+            if (index >= sortedDefs.Count)
                 return null;
-            int level = sortedDefs[i].Level;
+            int level = sortedDefs[index].Level;
             List<ChallengeDef> possibleDefs = sortedDefs.Where(def =>
-                def.Level == level && appearedChallengeDefs.All(def2 => def2.ChallengeId != def.ChallengeId)).ToList();
+                def.Level == level && appearedChallengeDefs.All(appeared => appeared.ChallengeId != def.ChallengeId)).ToList();
             // Falls back to exactly one level higher when every def of this level has already
             // appeared; null if that is exhausted too.
             if (possibleDefs.Count == 0)
             {
                 possibleDefs = sortedDefs.Where(def =>
-                    def.Level == level + 1 && appearedChallengeDefs.All(def2 => def2.ChallengeId != def.ChallengeId)).ToList();
+                    def.Level == level + 1 && appearedChallengeDefs.All(appeared => appeared.ChallengeId != def.ChallengeId)).ToList();
                 if (possibleDefs.Count == 0)
                 {
                     return null;

@@ -263,16 +263,16 @@ namespace IL
             return false;
         }
 
-        public void AddMoney(int num)
+        public void AddMoney(int amount)
         {
-            // Money is clamped at 0, so a large negative num empties the wallet rather than going
+            // Money is clamped at 0, so a large negative amount empties the wallet rather than going
             // negative.
-            Money = Math.Max(0, Money + num);
-            if (num > 0)
+            Money = Math.Max(0, Money + amount);
+            if (amount > 0)
             {
                 Sound.Ins.PlaySound(SoundType.Money);
             }
-            else if (num < 0)
+            else if (amount < 0)
             {
                 Sound.Ins.PlaySound(SoundType.CostMoney);
             }
@@ -451,13 +451,13 @@ namespace IL
                 if (Ad.Ins.CanShowAd() &&
                     !(battle != null && HasRevivedByChallengeDef == battle.CurChallengeDef))
                 {
-                    var result = await Dialog_Confirm2.Create()
+                    var reviveConfirmed = await Dialog_Confirm2.Create()
                         .SetTitle("游戏复活？")
                         .SetContent(battle != null ? "你的耐心消耗完了，游戏即将失败。\n看一次广告，耐心值可恢复到满，并重新挑战学习此知识点" : "你的耐心消耗完了，游戏即将失败。\n看一次广告，耐心值可恢复到满")
                         .SetConfirmText("复活")
                         .SetCancelText("接受失败")
                         .WaitForDone();
-                    if (result)
+                    if (reviveConfirmed)
                     {
                         if (battle != null)
                         {
@@ -627,14 +627,14 @@ namespace IL
             Patience = Math.Max(Math.Min(PatienceMax, Patience + (addNum > 0 ? addNum : 0)), 0);
         }
 
-        public void HackSetPatienceMax(int num)
+        public void HackSetPatienceMax(int patienceMax)
         {
-            PatienceMax = num;
+            PatienceMax = patienceMax;
         }
 
-        public void HackSetPatience(int num)
+        public void HackSetPatience(int patience)
         {
-            Patience = num;
+            Patience = patience;
         }
     }
 }

@@ -134,19 +134,19 @@ namespace IL
             }
         }
 
-        public void TestTempPatience(int num)
+        public void TestTempPatience(int tempPatience)
         {
-            HighestTempPatienceInOneBattle = Math.Max(num, HighestTempPatienceInOneBattle);
+            HighestTempPatienceInOneBattle = Math.Max(tempPatience, HighestTempPatienceInOneBattle);
         }
 
-        public void TestInterest(int num)
+        public void TestInterest(int interest)
         {
-            HighestInterestInOneBattle = Math.Max(num, HighestInterestInOneBattle);
+            HighestInterestInOneBattle = Math.Max(interest, HighestInterestInOneBattle);
         }
 
-        public void TestPerception(int num)
+        public void TestPerception(int perception)
         {
-            HighestPerceptionInOneBattle = Math.Max(num, HighestPerceptionInOneBattle);
+            HighestPerceptionInOneBattle = Math.Max(perception, HighestPerceptionInOneBattle);
         }
     }
 }

@@ -14,9 +14,9 @@ namespace IL
             Application.targetFrameRate = 60;
             // The UI manager must be given the panel root before any view is registered or opened,
             // since every view is shown under it.
-            var root_temp = Object.Instantiate(ResMgr.Ins.Load<GameObject>("root_assets", "ILContent")).transform;
-            var root = root_temp.Find("UICanvas/UIPanel");
-            UIManager.Ins.Init(root);
+            var content = Object.Instantiate(ResMgr.Ins.Load<GameObject>("root_assets", "ILContent")).transform;
+            var panelRoot = content.Find("UICanvas/UIPanel");
+            UIManager.Ins.Init(panelRoot);
             // Views are registered before the game manager starts, so anything it opens on init
             // can already find its prefab.
             RegisterViews();

@@ -77,15 +77,15 @@ namespace IL
                 }
             }
 
-            var cur = GetChildComponent<RectTransform>("CurSection");
-            var pos = cur.anchoredPosition;
-            cur.anchoredPosition = Vector2.zero;
-            cur.localScale = Vector3.one * 1.3f;
+            var curSection = GetChildComponent<RectTransform>("CurSection");
+            var pos = curSection.anchoredPosition;
+            curSection.anchoredPosition = Vector2.zero;
+            curSection.localScale = Vector3.one * 1.3f;
 
-            cur.DOAnchorPos(pos, 1).SetEase(Ease.OutQuint);
+            curSection.DOAnchorPos(pos, 1).SetEase(Ease.OutQuint);
             // The move and the scale both last one second, so waiting on the scale alone covers
             // the move as well.
-            await cur.DOScale(1, 1).SetEase(Ease.OutQuint).WaitForCompletion();
+            await curSection.DOScale(1, 1).SetEase(Ease.OutQuint).WaitForCompletion();
 
 
             foreach (var index in keepChildrenActives)
@@ -219,16 +219,16 @@ namespace IL
                     curNodeViews[i].Main = this;
                     curNodeViews[i].OnStart();
 
-                    var view = curNodeViews[i].rectTransform;
-                    view.localRotation = Quaternion.Euler(0, 0, i == 0 ? 45 : -45);
+                    var viewRect = curNodeViews[i].rectTransform;
+                    viewRect.localRotation = Quaternion.Euler(0, 0, i == 0 ? 45 : -45);
                     var pos = GetNodeViewPos(i, curNodeViews[0].rectTransform.sizeDelta, curNodeViews.Count);
                     // Each node starts 200 units lower and outward, tilted, and then moves into
                     // its slot.
-                    view.anchoredPosition = pos + new Vector2(i == 0 ? -1 : 1, -0.7f) * 200;
+                    viewRect.anchoredPosition = pos + new Vector2(i == 0 ? -1 : 1, -0.7f) * 200;
 
                     DOTween.Sequence()
-                        .Insert(0, view.transform.DOLocalRotate(Vector3.zero, 0.2f))
-                        .Insert(0, view.DOAnchorPos(pos, 0.2f).SetEase(Ease.InSine))
+                        .Insert(0, viewRect.transform.DOLocalRotate(Vector3.zero, 0.2f))
+                        .Insert(0, viewRect.DOAnchorPos(pos, 0.2f).SetEase(Ease.InSine))
                         ;
                 }
                 await Task.Delay(System.TimeSpan.FromSeconds(0.1f));

@@ -94,15 +94,15 @@ namespace IL
             PlaySound(soundType.ToString());
         }
 
-        private void PlaySound(string target)
+        private void PlaySound(string childName)
         {
             // A missing child or AudioSource throws here.
-            transform.Find(target).GetComponent<AudioSource>().Play();
+            transform.Find(childName).GetComponent<AudioSource>().Play();
         }
 
-        private void StopSound(string target)
+        private void StopSound(string childName)
         {
-            transform.Find(target).GetComponent<AudioSource>().Stop();
+            transform.Find(childName).GetComponent<AudioSource>().Stop();
         }
     }
 }

@@ -60,9 +60,9 @@ namespace IL
                 // An upgraded card follows its original's flag, so unlocking a base card also
                 // unlocks its upgrades.
                 var cardName = GameManager.Ins.CardLister.GetOriginalCard(card.Name).Name;
-                if (AllUnlockAndLockCards.TryGetValue(cardName, out var flag))
+                if (AllUnlockAndLockCards.TryGetValue(cardName, out var isUnlocked))
                 {
-                    if (flag)
+                    if (isUnlocked)
                     {
                         UnlockedCards.Add(card);
                     }
@@ -117,20 +117,20 @@ namespace IL
         public List<Card> UnlockCards(int count)
         {
             var lockedCards = AllUnlockAndLockCards.Where((kv) => kv.Value == false).Select((kv) => kv.Key).ToList();
-            List<Card> unlockedCards = new List<Card>();
+            List<Card> newlyUnlockedCards = new List<Card>();
             // Stops early when fewer locked cards remain than requested; each pick is removed from
             // the pool so no card is drawn twice.
             for (int i = 0; i < count && lockedCards.Count > 0; i++)
             {
                 var index = UnityEngine.Random.Range(0, lockedCards.Count);
                 var name = lockedCards[index];
-                unlockedCards.Add(GameManager.Ins.CardLister.GetCopiedCard(name));
+                newlyUnlockedCards.Add(GameManager.Ins.CardLister.GetCopiedCard(name));
                 AllUnlockAndLockCards[name] = true;
                 lockedCards.RemoveAt(index);
             }
             UpdateUnlockedCards();
             SaveData();
-            return unlockedCards;
+            return newlyUnlockedCards;
         }
 
         public void Save(LitJson.JsonData jsonData)
@@ -168,15 +168,15 @@ namespace IL
             // already filled.
             foreach (LitJson.JsonData jsonItem in jsonData["Achievements"])
             {
-                var type = jsonItem["type"];
-                var trueType = Type.GetType("IL.Achievement_" + type);
-                if (trueType is null)
+                var typeName = jsonItem["type"];
+                var achievementType = Type.GetType("IL.Achievement_" + typeName);
+                if (achievementType is null)
                 {
-                    Debug.LogError("Cannot find the Achievement Type: Achievement_" + type);
+                    Debug.LogError("Cannot find the Achievement Type: Achievement_" + typeName);
                 }
                 else
                 {
-                    var achievement = Activator.CreateInstance(trueType) as Achievement;
+                    var achievement = Activator.CreateInstance(achievementType) as Achievement;
                     achievement.Load(jsonItem);
                     AllAchievements.Add(achievement);
                 }
@@ -210,13 +210,13 @@ namespace IL
             return (num >= 0 ? "+" : "") + num;
         }
 
-        public static string ColorText(string num, string color) => $"<color={color}>{num}</color>";
+        public static string ColorText(string text, string color) => $"<color={color}>{text}</color>";
 
-        public static string SizeText(string num, int size) => $"<size={size}>{num}</size>";
+        public static string SizeText(string text, int size) => $"<size={size}>{text}</size>";
 
-        public static string RedText(string num) => ColorText(num, "red");
+        public static string RedText(string text) => ColorText(text, "red");
 
-        public static string GreenText(string num) => ColorText(num, "green");
+        public static string GreenText(string text) => ColorText(text, "green");
 
         //fisher yates shuffle
         public static void Shuffle<T>(this IList<T> ts)
@@ -234,14 +234,14 @@ namespace IL
             }
         }
 
-        public static UnityEngine.Color ColorFromString(string str)
+        public static UnityEngine.Color ColorFromString(string hex)
         {
             // Expects at least six hex digits as RRGGBB: "ff8000" gives (1, 0.502, 0). Alpha is
             // always 1; any "#" must already be removed.
             return new UnityEngine.Color(
-                Convert.ToInt32(str.Substring(0, 2), 16) / 255.0f,
-                Convert.ToInt32(str.Substring(2, 2), 16) / 255.0f,
-                Convert.ToInt32(str.Substring(4, 2), 16) / 255.0f);
+                Convert.ToInt32(hex.Substring(0, 2), 16) / 255.0f,
+                Convert.ToInt32(hex.Substring(2, 2), 16) / 255.0f,
+                Convert.ToInt32(hex.Substring(4, 2), 16) / 255.0f);
         }
     }
 }

@@ -8,12 +8,12 @@ namespace SelroVan
         /// </summary>
         protected override void OnEnable()
         {
-            Zero.ASingletonMonoBehaviour<Zero.ILBridge>.Ins.onUpdate += OnUpdate;
+            Zero.ILBridge.Ins.onUpdate += OnUpdate;
         }
 
         protected override void OnDisable()
         {
-            Zero.ASingletonMonoBehaviour<Zero.ILBridge>.Ins.onUpdate -= OnUpdate;
+            Zero.ILBridge.Ins.onUpdate -= OnUpdate;
         }
 
         protected virtual void OnUpdate()
