@@ -39,6 +39,12 @@ namespace Tests
         {
             Start();
             NewGame();
+            return Begin(challenge, deck);
+        }
+
+        /// <summary>The battle of the challenge named, in the game already started, with the given cards as its deck.</summary>
+        internal static Battle Begin(string challenge, params string[] deck)
+        {
             Data.AllCards = deck.Select(Game.CardLister.GetCopiedCard).ToList();
             Game.BeginBattle(Game.ChallengeLister.GetChallengeDefById(challenge));
             WaitForPlayerTurn();
@@ -185,7 +191,7 @@ namespace Tests
             Play(Hand("突击学习"), topic);
             EndTurn();
             DragCard(Hand("突击学习"), topic);
-            Until(() => Dialog("Confirm2") != null);
+            WaitDialog("Confirm2");
             Assert.True(topic.Succeed());
             Assert.Empty(CurBattle.CurChallenge.Enemies);
             Assert.Equal(BattleStatus.BattleEnd, CurBattle.CurStatus);
@@ -194,7 +200,7 @@ namespace Tests
             Fight("整数加法", "自学");
             Data.HackSetPatience(2);
             Click(Panel, "EndTurn/YourTurn");
-            Until(() => Dialog("Confirm2") != null);
+            WaitDialog("Confirm2");
             Assert.Equal(0, Data.Patience);
             Assert.Equal("游戏复活？", Text(Dialog("Confirm2"), "Panel/Title"));
             Click(Dialog("Confirm2"), "Panel/Cancel");
@@ -217,7 +223,7 @@ namespace Tests
             static void EndTurnIntoWin()
             {
                 Click(Panel, "EndTurn/YourTurn");
-                Until(() => Dialog("Confirm2") != null);
+                WaitDialog("Confirm2");
                 Frames(2);
                 Assert.Equal("挑战学习成功！", Text(Dialog("Confirm2"), "Panel/Title"));
             }
@@ -254,7 +260,7 @@ namespace Tests
             var max = Data.PatienceMax;
             _ = Topic().AddProgress(Topic().ProgressMax - 1);
             DragCard(Hand("学以致用"), Topic());
-            Until(() => Dialog("Confirm2") != null);
+            WaitDialog("Confirm2");
             Eq(max + 3, () => Data.PatienceMax);
         }
 
@@ -264,7 +270,7 @@ namespace Tests
             Fight("整数加法", "自学", "自学", "自学", "自学", "自学", "自我鼓励", "自我鼓励", "自我鼓励");
             var ad = AddToHand("求助广告");
             DragCard(ad);
-            Until(() => Dialog("Confirm2") != null);
+            WaitDialog("Confirm2");
             Assert.Equal("是否确定看广告？", Text(Dialog("Confirm2"), "Panel/Title"));
             Click(Dialog("Confirm2"), "Panel/Cancel");
             Until(() => InHand(ad));
@@ -272,7 +278,7 @@ namespace Tests
 
             var watched = Data.GameRecordManager.WatchAdCount;
             DragCard(ad);
-            Until(() => Dialog("Confirm2") != null);
+            WaitDialog("Confirm2");
             Click(Dialog("Confirm2"), "Panel/Confirm");
             Until(() => !Panel.Find("StopEverything").gameObject.activeSelf);
             Assert.Equal(watched + 1, Data.GameRecordManager.WatchAdCount);

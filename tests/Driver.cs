@@ -29,10 +29,10 @@ namespace Tests
         /// </summary>
         public static void Start(string saveDir = null)
         {
-            ASingleton<GameManager>.ResetIns();
-            ASingleton<UIManager>.ResetIns();
-            ASingleton<Sound>.ResetIns();
-            ASingleton<Ad>.ResetIns();
+            GameManager.ResetIns();
+            UIManager.ResetIns();
+            Sound.ResetIns();
+            Ad.ResetIns();
             // A new start is a new process: the revive offered once per challenge is offered again.
             typeof(GameData).GetField("HasRevivedByChallengeDef", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             PlayerLoop.Reset();
@@ -53,6 +53,15 @@ namespace Tests
             var held = PlayerLoop.RunUntil(condition, maxSeconds);
             NoErrors();
             Assert.True(held, "timed out");
+        }
+
+        /// <summary>
+        /// Runs frames for the given real time.
+        /// </summary>
+        public static void Wait(double seconds)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            Until(() => clock.Elapsed.TotalSeconds > seconds);
         }
 
         public static void Frames(int count)
@@ -150,11 +159,13 @@ namespace Tests
             WaitForPlayerTurn();
         }
 
-        public static void WaitForPlayerTurn() =>
-            Until(() => CurBattle != null && CurBattle.CurStatus == BattleStatus.PlayerPlay && CurBattle.PanelBattle.transform.Find("EndTurn/YourTurn").GetComponent<UnityEngine.UI.Button>().interactable);
+        static bool PlayerMayAct => CurBattle.CurStatus == BattleStatus.PlayerPlay && CurBattle.PanelBattle.transform.Find("EndTurn/YourTurn").GetComponent<UnityEngine.UI.Button>().interactable;
 
-        public static Panel_Card HandPanel(Card card) =>
-            Field<List<Panel_Card>>(CurBattle.PanelBattle.ShowingCards, "PanelCards").First(p => p.Card == card);
+        public static void WaitForPlayerTurn() => Until(() => CurBattle != null && PlayerMayAct);
+
+        static List<Panel_Card> HandPanels => Field<List<Panel_Card>>(CurBattle.PanelBattle.ShowingCards, "PanelCards");
+
+        public static Panel_Card HandPanel(Card card) => HandPanels.First(p => p.Card == card);
 
         public static Panel_Enemy EnemyPanel(Enemy enemy) =>
             Field<List<Panel_Enemy>>(CurBattle.PanelBattle.PanelEnemyList, "PanelEnemies").First(p => p.CurEnemy == enemy);
@@ -166,7 +177,7 @@ namespace Tests
             return (corners[0] + corners[2]) / 2;
         }
 
-        public static bool InHand(Card card) => Field<List<Panel_Card>>(CurBattle.PanelBattle.ShowingCards, "PanelCards").Any(p => p.Card == card);
+        public static bool InHand(Card card) => HandPanels.Any(p => p.Card == card);
 
         /// <summary>
         /// Drags a hand card onto a topic (a study card) or above the line (any other card).
@@ -191,7 +202,7 @@ namespace Tests
         {
             Click(CurBattle.PanelBattle.transform, "EndTurn/YourTurn");
             Until(() => CurBattle == null || CurBattle.CurStatus != BattleStatus.PlayerPlay);
-            Until(() => CurBattle == null || CurBattle.CurStatus == BattleStatus.PlayerPlay && CurBattle.PanelBattle.transform.Find("EndTurn/YourTurn").GetComponent<UnityEngine.UI.Button>().interactable);
+            Until(() => CurBattle == null || PlayerMayAct);
         }
     }
 }

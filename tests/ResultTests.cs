@@ -140,12 +140,6 @@ namespace Tests
             Assert.Null(Child(View<Panel_GameStartMenu>().transform, "Options/ContinueGame"));
         }
 
-        static void Wait(double seconds)
-        {
-            var clock = System.Diagnostics.Stopwatch.StartNew();
-            Until(() => clock.Elapsed.TotalSeconds > seconds);
-        }
-
         [Fact]
         public void RunWonUnlocksCardsAchievementsAndTheNextLevel()
         {

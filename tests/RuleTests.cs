@@ -35,9 +35,7 @@ namespace Tests
         public void ProgressPassesShieldPerceptionAndSpeedUp()
         {
             Technics("有备无患");
-            Data.AllCards = new[] { "认真听讲", "豁然开朗", "速成法", "认真听讲" }.Select(Game.CardLister.GetCopiedCard).ToList();
-            Game.BeginBattle(Game.ChallengeLister.GetChallengeDefById("函数的单调性"));
-            WaitForPlayerTurn();
+            Begin("函数的单调性", "认真听讲", "豁然开朗", "速成法", "认真听讲");
             var topic = Topic();
             Assert.Equal(5, topic.GetEnemyEffect<EnemyEffect_临时困难>().CountNum);
             Play(Hand("认真听讲"), topic);
@@ -162,9 +160,7 @@ namespace Tests
         public void KeptTempPatienceDecaysWithoutGoingNegative()
         {
             Technics("保持耐心", "留有一手", "越挫越勇");
-            Data.AllCards = new[] { "自我鼓励", "自我鼓励", "勤学苦练" }.Select(Game.CardLister.GetCopiedCard).ToList();
-            Game.BeginBattle(Game.ChallengeLister.GetChallengeDefById("整数加法"));
-            WaitForPlayerTurn();
+            Begin("整数加法", "自我鼓励", "自我鼓励", "勤学苦练");
             var topic = Topic();
             Play(Hand("自我鼓励"));
             Play(Hand("自我鼓励"));
@@ -198,8 +194,7 @@ namespace Tests
 
             var card = Hand("温故知新");
             PlayCard(card, topic);
-            Until(() => Dialog("ChooseCardInHorizontalLayout") != null);
-            var choose = Dialog("ChooseCardInHorizontalLayout");
+            var choose = WaitDialog("ChooseCardInHorizontalLayout");
             var content = choose.Find("Scroll View/Viewport/Content");
             Assert.Equal(4, content.childCount);
             Tap(Enumerable.Range(0, content.childCount).Select(content.GetChild).First(t => Text(t, "Title") == "略有疲惫"));
@@ -219,9 +214,8 @@ namespace Tests
             Fight("勾股定理", "认真听讲");
             Data.HackSetPatience(1);
             PlayCard(Hand("认真听讲"), Topic());
-            Until(() => Dialog("Confirm2") != null);
-            var shown = System.Diagnostics.Stopwatch.StartNew();
-            Until(() => shown.Elapsed.TotalSeconds > 1.5);
+            WaitDialog("Confirm2");
+            Wait(1.5);
             Assert.Equal(0, Data.Patience);
             Assert.Equal(7, Topic().CurProgress);
             Click(Dialog("Confirm2"), "Panel/Cancel");

@@ -78,8 +78,7 @@ namespace Tests
             Game.StartMenu();
             Until(() => View<Panel_GameStartMenu>() != null);
             DragOption("NewGame");
-            Until(() => Dialog("Confirm2") != null);
-            Click(Dialog("Confirm2"), "Panel/Cancel");
+            Click(WaitDialog("Confirm2"), "Panel/Cancel");
             Frames(5);
             Assert.NotNull(View<Panel_GameStartMenu>());
             Assert.Null(View<Main>());
